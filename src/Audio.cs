@@ -595,12 +595,12 @@ namespace GLSVengine
         {
             if (_engine.VisionMode is MonoMode)
             {
-                if (_engine.Observer.ActiveEye == GLSV.EActiveEye.EE_LEFT)
-                    _engine.Observer.ActiveEye = GLSV.EActiveEye.EE_RIGHT;
-                else if (_engine.Observer.ActiveEye == GLSV.EActiveEye.EE_RIGHT)
-                    _engine.Observer.ActiveEye = GLSV.EActiveEye.EE_LEFT;
+                if (_engine.Observer.ActiveEye == GLSV.EActiveEye.LeftEye)
+                    _engine.Observer.ActiveEye = GLSV.EActiveEye.RightEye;
+                else if (_engine.Observer.ActiveEye == GLSV.EActiveEye.RightEye)
+                    _engine.Observer.ActiveEye = GLSV.EActiveEye.LeftEye;
                 else
-                    _engine.Observer.ActiveEye = GLSV.EActiveEye.EE_LEFT;
+                    _engine.Observer.ActiveEye = GLSV.EActiveEye.LeftEye;
             }
         }
 

@@ -121,7 +121,7 @@ namespace GLSVengine
             String path = (Application.StartupPath);
             path += @"\..\..\..\..\resources\sounds\DvorakSinfonia9_OSPA.mp3";
             _engine.Audio2D.Load(path);
-            _engine.Audio2D.Play(Loops.Yes);
+            _engine.Audio2D.Play(Loops.LOOP_FOREVER);
 
             Sphere tierra = new Sphere("earth", new Vector3d(0.0f, 0.0f, 0.0f),
                 100.0, new Vector3d(0.0f, 0.0f, 0.0f), new Vector3d(-90.0f,0,0), new Vector3d(1.0f, 1.0f, 1.0f), Color.White,0);

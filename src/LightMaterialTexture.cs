@@ -521,17 +521,17 @@ namespace GLSVengine
         {
             if (_engine.VisionMode is MonoMode)
             {
-                if (_engine.Observer.ActiveEye == EActiveEye.Left)
+                if (_engine.Observer.ActiveEye == EActiveEye.LeftEye)
                 {
-                    _engine.Observer.ActiveEye = EActiveEye.Right;
+                    _engine.Observer.ActiveEye = EActiveEye.RightEye;
                 }
-                else if (_engine.Observer.ActiveEye == EActiveEye.Right)
+                else if (_engine.Observer.ActiveEye == EActiveEye.RightEye)
                 {
-                    _engine.Observer.ActiveEye = EActiveEye.None;
+                    _engine.Observer.ActiveEye = EActiveEye.CenterEye;
                 }
                 else
                 {
-                    _engine.Observer.ActiveEye = EActiveEye.Left;
+                    _engine.Observer.ActiveEye = EActiveEye.LeftEye;
                 }
             }
         }

@@ -439,12 +439,12 @@ namespace GLSVengine
 		private void SwapEye()
 		{
 			if(this._engine.VisionMode is MonoMode) {
-				if (this._engine.Observer.ActiveEye == EActiveEye.LEFT) {
-					this._engine.Observer.ActiveEye = EActiveEye.RIGHT;
-				} else if (this._engine.Observer.ActiveEye == EActiveEye.RIGHT) {
-					this._engine.Observer.ActiveEye = EActiveEye.BOTH;
+				if (this._engine.Observer.ActiveEye == EActiveEye.LeftEye) {
+					this._engine.Observer.ActiveEye = EActiveEye.RightEye;
+				} else if (this._engine.Observer.ActiveEye == EActiveEye.RightEye) {
+					this._engine.Observer.ActiveEye = EActiveEye.CenterEye;
         } else {
-					this._engine.Observer.ActiveEye = EActiveEye.LEFT;
+					this._engine.Observer.ActiveEye = EActiveEye.LeftEye;
         }
 			}
 		}

@@ -482,12 +482,12 @@ namespace GLSVengine
             // In mono mode the active eye is never changed; in other modes each call steps Left to
             // Right to None and back to Left.
             if(!(_engine.VisionMode is GLSV.MonoMode)){
-                if (_engine.Observer.ActiveEye == GLSV.EActiveEye.Left)
-                    _engine.Observer.ActiveEye = GLSV.EActiveEye.Right;
-                else if (_engine.Observer.ActiveEye == GLSV.EActiveEye.Right)
-                    _engine.Observer.ActiveEye = GLSV.EActiveEye.None;
+                if (_engine.Observer.ActiveEye == GLSV.EActiveEye.LeftEye)
+                    _engine.Observer.ActiveEye = GLSV.EActiveEye.RightEye;
+                else if (_engine.Observer.ActiveEye == GLSV.EActiveEye.RightEye)
+                    _engine.Observer.ActiveEye = GLSV.EActiveEye.CenterEye;
                 else
-                    _engine.Observer.ActiveEye = GLSV.EActiveEye.Left;
+                    _engine.Observer.ActiveEye = GLSV.EActiveEye.LeftEye;
             }
         }
 

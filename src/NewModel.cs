@@ -204,9 +204,9 @@ namespace GLSVengine
         {
             if (_engine.VisionMode is MonoMode)
             {
-                if (_engine.Observer.ActiveEye == EActiveEye.Right) _engine.Observer.ActiveEye = EActiveEye.Left;
-                else if (_engine.Observer.ActiveEye == EActiveEye.Left) _engine.Observer.ActiveEye = EActiveEye.Right;
-                else _engine.Observer.ActiveEye = EActiveEye.Right;
+                if (_engine.Observer.ActiveEye == EActiveEye.RightEye) _engine.Observer.ActiveEye = EActiveEye.LeftEye;
+                else if (_engine.Observer.ActiveEye == EActiveEye.LeftEye) _engine.Observer.ActiveEye = EActiveEye.RightEye;
+                else _engine.Observer.ActiveEye = EActiveEye.RightEye;
             }
         }
 

@@ -58,7 +58,7 @@ namespace GLSVengine
 
         float alpha = 0.0f;
         Filter depthf;
-        CubeShaderModel cubo;
+        Cube cubo;
 
         /// <summary>
         /// Clean up any resources being used.
@@ -444,7 +444,7 @@ namespace GLSVengine
             horizontal.Normalize();
 
             _engine.Audio3D.SetListener(_engine.Observer.Position, perp, horizontal);
-            _engine.Audio3D.ListSounds[0].Play(Loops.INFINITE);
+            _engine.Audio3D.ListSounds[0].Play(Loops.LOOP_FOREVER);
             sceneLoaded = true;
         }
 
@@ -681,17 +681,17 @@ namespace GLSVengine
         {
             if (_engine.VisionMode is MonoMode || _engine.VisionMode is MonoShaderMode)
             {
-                if (_engine.Observer.ActiveEye == EActiveEye.LEFT)
+                if (_engine.Observer.ActiveEye == EActiveEye.LeftEye)
                 {
-                    _engine.Observer.ActiveEye = EActiveEye.RIGHT;
+                    _engine.Observer.ActiveEye = EActiveEye.RightEye;
                 }
-                else if (_engine.Observer.ActiveEye == EActiveEye.RIGHT)
+                else if (_engine.Observer.ActiveEye == EActiveEye.RightEye)
                 {
-                    _engine.Observer.ActiveEye = EActiveEye.NEITHER;
+                    _engine.Observer.ActiveEye = EActiveEye.CenterEye;
                 }
                 else
                 {
-                    _engine.Observer.ActiveEye = EActiveEye.LEFT;
+                    _engine.Observer.ActiveEye = EActiveEye.LeftEye;
                 }
             }
         }

@@ -47,7 +47,7 @@ namespace GLSVengine {
 
         private String ip="127.0.0.1";
         private int puerto = 11000;
-        private String ip_tracking = "192.168.2.113";
+        private String ip_tracking = System.Configuration.ConfigurationManager.AppSettings["TrackerIp"];
 
 
         private GLSV.GLSV _engine;
@@ -200,7 +200,7 @@ namespace GLSVengine {
 
            _engine.ClearColor = Color.White;
 
-            conexion = new SocketConnection("192.168.2.120", 11000);
+            conexion = new SocketConnection(System.Configuration.ConfigurationManager.AppSettings["LocalIp"], 11000);
             ReadThread = new Thread(new ThreadStart(ReadPoints));
             ReadThread.Start();
         }
@@ -420,12 +420,12 @@ namespace GLSVengine {
         {
             if (_engine.VisionMode is MonoMode)
             {
-                if (_engine.Observer.ActiveEye == EActiveEye.Left)
-                    _engine.Observer.ActiveEye = EActiveEye.Right;
-                else if (_engine.Observer.ActiveEye == EActiveEye.Right)
-                    _engine.Observer.ActiveEye = EActiveEye.Both;
+                if (_engine.Observer.ActiveEye == EActiveEye.LeftEye)
+                    _engine.Observer.ActiveEye = EActiveEye.RightEye;
+                else if (_engine.Observer.ActiveEye == EActiveEye.RightEye)
+                    _engine.Observer.ActiveEye = EActiveEye.CenterEye;
                 else
-                    _engine.Observer.ActiveEye = EActiveEye.Left;
+                    _engine.Observer.ActiveEye = EActiveEye.LeftEye;
             }
         }
 

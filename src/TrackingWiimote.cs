@@ -354,12 +354,12 @@ namespace GLSVengine
         {
             if (_engine.VisionMode is MonoMode)
             {
-                if (_engine.Observer.ActiveEye == EActiveEye.LEFTEYE)
-                    _engine.Observer.ActiveEye = EActiveEye.RIGHTEYE;
-                else if (_engine.Observer.ActiveEye == EActiveEye.RIGHTEYE)
-                    _engine.Observer.ActiveEye = EActiveEye.BOTHEYE;
+                if (_engine.Observer.ActiveEye == EActiveEye.LeftEye)
+                    _engine.Observer.ActiveEye = EActiveEye.RightEye;
+                else if (_engine.Observer.ActiveEye == EActiveEye.RightEye)
+                    _engine.Observer.ActiveEye = EActiveEye.CenterEye;
                 else
-                    _engine.Observer.ActiveEye = EActiveEye.LEFTEYE;
+                    _engine.Observer.ActiveEye = EActiveEye.LeftEye;
             }
         }
 

@@ -34,10 +34,10 @@ namespace GLSVengine
         private System.Windows.Forms.ColorDialog colorDialog1;
         private OpenTK.GLControl glControl1;
 
-        private GLSV.GLSV _engine;
+        private global::GLSV.GLSV _engine;
         private TimeSpan _spf;
 
-        GLSV.Cube cubo, lCubo; // We keep a cube object to be able to rotate it.
+        global::GLSV.Cube cubo, lCubo; // We keep a cube object to be able to rotate it.
         protected override void Dispose(bool disposing)
         {
             if (disposing && (components != null))
@@ -181,7 +181,7 @@ namespace GLSVengine
         }
         private System.ComponentModel.IContainer components = null;
 
-        private Boolean loaded = false;
+        private bool loaded = false;
         private Light luces = new Light();
         private Cube rCubo = new Cube();
 
@@ -229,7 +229,7 @@ namespace GLSVengine
 
         public void Init()
         {
-            _engine = new GLSV.GLSV();
+            _engine = new global::GLSV.GLSV();
 
             _engine.SetObserverParams(new Vector3d(0, 0, OBSERVER_Z), new Vector3d(1, 0, 0), INTERAXIAL_MM, NEAR_MM, FAR_MM);
 
@@ -241,7 +241,7 @@ namespace GLSVengine
 
 
             //Set by default the vision mode
-            _engine.setVisionMode(VisionModes.AnaglyphOptimized);
+            _engine.setVisionMode(VisionModes.ANAGLYPH);
 
 
             //We add lights
@@ -411,17 +411,17 @@ namespace GLSVengine
             if (_engine.VisionMode is MonoMode)
             {
    
-                if (_engine.Observer.ActiveEye == EActiveEye.right)
+                if (_engine.Observer.ActiveEye == EActiveEye.RightEye)
                 {
-                    _engine.Observer.ActiveEye = EActiveEye.left;
+                    _engine.Observer.ActiveEye = EActiveEye.LeftEye;
                 }
-                else if (_engine.Observer.ActiveEye == EActiveEye.left)
+                else if (_engine.Observer.ActiveEye == EActiveEye.LeftEye)
                 {
-                    _engine.Observer.ActiveEye = EActiveEye.both;
+                    _engine.Observer.ActiveEye = EActiveEye.CenterEye;
                 }
                 else
                 {
-                    _engine.Observer.ActiveEye = EActiveEye.right;
+                    _engine.Observer.ActiveEye = EActiveEye.RightEye;
                 }
             }
         }

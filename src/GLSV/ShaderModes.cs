@@ -1,0 +1,124 @@
+using OpenTK.Graphics.OpenGL;
+
+namespace GLSV
+{
+    /// <summary>
+    /// A vision mode that can draw its views through a filter.
+    /// </summary>
+    public interface Filtrable
+    {
+        void setFilter(Filter filter);
+        Filter getFilter();
+        void enableFilter();
+        void toggleFilter();
+    }
+
+    /// <summary>
+    /// One view, from the observer's active eye, through the shader path; with a filter set and
+    /// enabled the view goes through the filter.
+    /// </summary>
+    public class MonoShaderMode : VisionMode, Filtrable
+    {
+        private Filter _filter;
+        private bool _filterEnabled;
+
+        public override void Draw(GLSV engine)
+        {
+            int w = engine.Viewport.Width, h = engine.Viewport.Height;
+            if (_filter != null && _filterEnabled)
+                _filter.Draw(engine, engine.Observer.ActiveEye, 0, 0, w, h);
+            else
+                engine.RenderEye(engine.Observer.ActiveEye, 0, 0, w, h);
+        }
+
+        public void setFilter(Filter filter)
+        {
+            _filter = filter;
+        }
+
+        public Filter getFilter()
+        {
+            return _filter;
+        }
+
+        public void enableFilter()
+        {
+            _filterEnabled = true;
+        }
+
+        public void toggleFilter()
+        {
+            _filterEnabled = !_filterEnabled;
+        }
+    }
+
+    /// <summary>
+    /// QuadStereoMode through the shader path; swapDrawBuffers exchanges the eyes' buffers.
+    /// </summary>
+    public class QuadStereoShaderMode : QuadStereoMode
+    {
+        public void swapDrawBuffers()
+        {
+            _swapped = !_swapped;
+        }
+    }
+
+    /// <summary>
+    /// The eyes side by side, left eye in the left half, each half warped by a lens (barrel)
+    /// distortion shader.
+    /// </summary>
+    public class OculusRiftShaderMode : VisionMode
+    {
+        private Render2SingleAndDepthTexture _eyeImage;
+
+        public override void Draw(GLSV engine)
+        {
+            int w = engine.Viewport.Width, h = engine.Viewport.Height;
+            if (_eyeImage == null)
+                _eyeImage = new Render2SingleAndDepthTexture((int)engine.Viewport.SizeDisplayInPixels.X / 2,
+                    (int)engine.Viewport.SizeDisplayInPixels.Y, Shader.EngineFile("lens.vert"), Shader.EngineFile("lens.frag"), engine.Shader);
+            if (Sees(engine, EActiveEye.LeftEye)) DrawEye(engine, EActiveEye.LeftEye, 0, w / 2, h);
+            if (Sees(engine, EActiveEye.RightEye)) DrawEye(engine, EActiveEye.RightEye, w / 2, w - w / 2, h);
+        }
+
+        private void DrawEye(GLSV engine, EActiveEye eye, int x, int w, int h)
+        {
+            Filter.RenderInto(_eyeImage, engine, eye);
+            GL.BindFramebuffer(FramebufferTarget.Framebuffer, 0);
+            GL.Viewport(x, 0, w, h);
+            _eyeImage.Draw(engine, null);
+        }
+    }
+
+    /// <summary>
+    /// Even rows show the left eye and odd rows the right eye, counted from the top: the right eye
+    /// is drawn to the screen, then the left eye's image (or the clear colour when the left eye
+    /// does not see) over the even rows through a shader: the windows' contexts may have no
+    /// stencil buffer, on which InterlacedMode relies.
+    /// </summary>
+    public class InterlacedShaderMode : VisionMode
+    {
+        private Render2SingleAndDepthTexture _leftImage;
+
+        public override void Draw(GLSV engine)
+        {
+            int w = engine.Viewport.Width, h = engine.Viewport.Height;
+            if (Sees(engine, EActiveEye.RightEye)) engine.RenderEye(EActiveEye.RightEye, 0, 0, w, h);
+            if (_leftImage == null)
+                _leftImage = new Render2SingleAndDepthTexture((int)engine.Viewport.SizeDisplayInPixels.X,
+                    (int)engine.Viewport.SizeDisplayInPixels.Y, Shader.EngineFile("lens.vert"), Shader.EngineFile("interlace.frag"), engine.Shader);
+            if (Sees(engine, EActiveEye.LeftEye))
+            {
+                Filter.RenderInto(_leftImage, engine, EActiveEye.LeftEye);
+            }
+            else
+            {
+                _leftImage.Bind();
+                GL.Clear(ClearBufferMask.ColorBufferBit);
+            }
+            GL.BindFramebuffer(FramebufferTarget.Framebuffer, 0);
+            GL.Viewport(0, 0, w, h);
+            _leftImage.Draw(engine, null);
+        }
+    }
+}

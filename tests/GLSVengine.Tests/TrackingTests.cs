@@ -1,0 +1,150 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.Globalization;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Runtime.CompilerServices;
+using System.Text;
+using System.Threading;
+using System.Threading.Tasks;
+using System.Windows.Forms;
+using GLSV;
+using OpenTK;
+using Xunit;
+
+namespace GLSVengine.Tests
+{
+    public class TrackingTests
+    {
+        private static int FreeUdpPort()
+        {
+            using (UdpClient probe = new UdpClient(new IPEndPoint(IPAddress.Loopback, 0)))
+                return ((IPEndPoint)probe.Client.LocalEndPoint).Port;
+        }
+
+        private static void Send(string fromIp, int port, string text)
+        {
+            using (UdpClient sender = new UdpClient(new IPEndPoint(IPAddress.Parse(fromIp), 0)))
+            {
+                byte[] bytes = Encoding.ASCII.GetBytes(text);
+                sender.Send(bytes, bytes.Length, "127.0.0.1", port);
+            }
+        }
+
+        /// <summary>
+        /// Polls done for ten seconds at most.
+        /// </summary>
+        private static bool Within(Func<bool> done)
+        {
+            Stopwatch watch = Stopwatch.StartNew();
+            while (!done() && watch.ElapsedMilliseconds < 10000)
+                Thread.Sleep(10);
+            return done();
+        }
+
+        private static bool Near(Vector3d expected, Vector3d actual)
+        {
+            return (expected - actual).Length < 1e-4;
+        }
+
+        [Fact]
+        public async Task ReceiveTakesTheTrackerHostsNumbersInInvariantCulture()
+        {
+            int port = FreeUdpPort();
+            SocketConnection connection = new SocketConnection("127.0.0.1", port);
+            try
+            {
+                Send("127.0.0.2", port, "9 9 9");
+                Send("127.0.0.1", port, "1.5 -2;3e1");
+                Task<List<float>> received = Task.Run(() =>
+                {
+                    CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+                    Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+                    try { return connection.Receive("127.0.0.1", port); }
+                    finally { Thread.CurrentThread.CurrentCulture = culture; }
+                });
+                Assert.Same(received, await Task.WhenAny(received, Task.Delay(5000)));
+                Assert.Equal(new List<float> { 1.5f, -2f, 30f }, await received);
+            }
+            finally
+            {
+                connection.Close();
+            }
+        }
+
+        [Fact]
+        public async Task CloseEndsAWaitingReceiveWithNoNumbers()
+        {
+            SocketConnection connection = new SocketConnection("127.0.0.1", FreeUdpPort());
+            Task<List<float>> received = Task.Run(() => connection.Receive("127.0.0.1", 11000));
+            await Task.Delay(200);
+            connection.Close();
+            Assert.Same(received, await Task.WhenAny(received, Task.Delay(5000)));
+            Assert.Empty(await received);
+        }
+
+        [Fact]
+        public void TrackingSocketsMovesSphereAndLightToTheTrackersPositionsUntilClosed()
+        {
+            Thread reader;
+            using (WindowDriver w = WindowDriver.Open(() => new TrackingSockets()))
+            {
+                reader = (Thread)w.Field("ReadThread");
+                Send("127.0.0.1", 11000, "10 20 30");
+                Vector3d moved = new Vector3d(10, -20, 30);
+                Assert.True(Within(() => ((Sphere)w.Field("esfera")).Position == moved
+                    && ((Light)w.Field("luces")).Position == moved));
+            }
+            Assert.True(reader.Join(5000));
+        }
+
+        [Fact]
+        public void HeadMountedDisplayTurnsObserverAndDisplayByTheInertiaCubeAndYTakesItAsRest()
+        {
+            // The window plays music: OpenAL gets the output that AudioTests set up for the process.
+            RuntimeHelpers.RunClassConstructor(typeof(AudioTests).TypeHandle);
+            using (WindowDriver w = WindowDriver.Open(() => new HeadMountedDisplay()))
+            {
+                // (x, y, z, w) that the window reads as a quarter turn about its z axis.
+                double s = Math.Sqrt(0.5);
+                Send("127.0.0.1", 3883, string.Format(CultureInfo.InvariantCulture, "InertiaCube2 0 {0} 0 0 {1}\n", -s, s));
+                Assert.True(Within(() =>
+                {
+                    w.Call("updateTraker");
+                    return Near(new Vector3d(0, 1, 0), w.Engine.Observer.Horizontal);
+                }));
+                Assert.True(Near(new Vector3d(0, 1, 0), w.Engine.Display.Horizontal));
+                Assert.True(Near(w.Engine.Observer.Position - new Vector3d(0, 0, 2388), w.Engine.Display.Position));
+
+                w.Key(Keys.Y);
+                w.Call("updateTraker");
+                Assert.True(Near(new Vector3d(1, 0, 0), w.Engine.Observer.Horizontal));
+            }
+        }
+
+        [Fact]
+        public void TrackingWiimoteMovesTheObserverByOneIrDot()
+        {
+            string device = Path.GetTempFileName();
+            File.WriteAllText(device, "ir 612 284 -1 -1 -1 -1 -1 -1\n");
+            Environment.SetEnvironmentVariable("WIIMOTE_DEVICE", device);
+            try
+            {
+                using (WindowDriver w = WindowDriver.Open(() => new TrackingWiimote()))
+                {
+                    w.Key(Keys.W);
+                    // The dot 100 px right of and above the camera's centre, the observer 400 mm away.
+                    double d = 400 * 100 / (384.0 / Math.Asin(22.5 / 180 * Math.PI));
+                    Assert.True(Within(() => Near(new Vector3d(-d, -d, 400), w.Engine.Observer.Position)));
+                }
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("WIIMOTE_DEVICE", null);
+                File.Delete(device);
+            }
+        }
+    }
+}
