@@ -66,7 +66,7 @@ namespace GLSV
                     _observer.ActiveEye = EActiveEye.RightEye;
                     break;
                 case VisionModes.INTERLEAVED_SHADERS:
-                    _visionMode = new InterlacedShaderMode();
+                    _visionMode = new InterlacedMode();
                     break;
                 case VisionModes.ANAGLYPH:
                     _visionMode = new AnaglyphMode();

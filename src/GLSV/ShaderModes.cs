@@ -89,36 +89,4 @@ namespace GLSV
             _eyeImage.Draw(engine, null);
         }
     }
-
-    /// <summary>
-    /// Even rows show the left eye and odd rows the right eye, counted from the top: the right eye
-    /// is drawn to the screen, then the left eye's image (or the clear colour when the left eye
-    /// does not see) over the even rows through a shader: the windows' contexts may have no
-    /// stencil buffer, on which InterlacedMode relies.
-    /// </summary>
-    public class InterlacedShaderMode : VisionMode
-    {
-        private Render2SingleAndDepthTexture _leftImage;
-
-        public override void Draw(GLSV engine)
-        {
-            int w = engine.Viewport.Width, h = engine.Viewport.Height;
-            if (Sees(engine, EActiveEye.RightEye)) engine.RenderEye(EActiveEye.RightEye, 0, 0, w, h);
-            if (_leftImage == null)
-                _leftImage = new Render2SingleAndDepthTexture((int)engine.Viewport.SizeDisplayInPixels.X,
-                    (int)engine.Viewport.SizeDisplayInPixels.Y, Shader.EngineFile("lens.vert"), Shader.EngineFile("interlace.frag"), engine.Shader);
-            if (Sees(engine, EActiveEye.LeftEye))
-            {
-                Filter.RenderInto(_leftImage, engine, EActiveEye.LeftEye);
-            }
-            else
-            {
-                _leftImage.Bind();
-                GL.Clear(ClearBufferMask.ColorBufferBit);
-            }
-            GL.BindFramebuffer(FramebufferTarget.Framebuffer, 0);
-            GL.Viewport(0, 0, w, h);
-            _leftImage.Draw(engine, null);
-        }
-    }
 }

@@ -28,15 +28,25 @@ namespace GLSV
 
         public override void DrawHead()
         {
+            GL.PushMatrix();
+            ApplyTransform();
+            BeginSurface(System.Drawing.Color.White, null, _texture);
+            DrawRectangle();
+            EndSurface();
+            GL.PopMatrix();
+        }
+
+        /// <summary>
+        /// The picture's rectangle, with its normal and texture coordinates.
+        /// </summary>
+        protected void DrawRectangle()
+        {
             Vector3d h = _horizontal;
             h.Normalize();
             Vector3d up = Vector3d.Cross(_perpendicular, h);
             up.Normalize();
             h *= _size.X / 2;
             up *= _size.Y / 2;
-            GL.PushMatrix();
-            ApplyTransform();
-            BeginSurface(System.Drawing.Color.White, null, _texture);
             GL.Begin(BeginMode.Quads);
             GL.Normal3(_perpendicular);
             GL.TexCoord2(0, 0); GL.Vertex3(-h - up);
@@ -44,8 +54,6 @@ namespace GLSV
             GL.TexCoord2(1, 1); GL.Vertex3(h + up);
             GL.TexCoord2(0, 1); GL.Vertex3(-h + up);
             GL.End();
-            EndSurface();
-            GL.PopMatrix();
         }
 
         public override Model CopyModel()

@@ -22,24 +22,12 @@ namespace GLSV
         public override void DrawHead()
         {
             if (Shader.Collecting) return;
-            Vector3d h = _horizontal;
-            h.Normalize();
-            Vector3d up = Vector3d.Cross(_perpendicular, h);
-            up.Normalize();
-            h *= _size.X / 2;
-            up *= _size.Y / 2;
             GL.PushMatrix();
             ApplyTransform();
             _engine.Shader.BeginModel(_engine, _lit);
             BeginSurface(System.Drawing.Color.White, null, _texture);
             _engine.Shader.SetSurface(_texture);
-            GL.Begin(PrimitiveType.Quads);
-            GL.Normal3(_perpendicular);
-            GL.TexCoord2(0, 0); GL.Vertex3(-h - up);
-            GL.TexCoord2(1, 0); GL.Vertex3(h - up);
-            GL.TexCoord2(1, 1); GL.Vertex3(h + up);
-            GL.TexCoord2(0, 1); GL.Vertex3(-h + up);
-            GL.End();
+            DrawRectangle();
             _engine.Shader.EndModel();
             EndSurface();
             GL.PopMatrix();

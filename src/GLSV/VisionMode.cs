@@ -37,6 +37,19 @@ namespace GLSV
         }
 
         /// <summary>
+        /// Copies what the control shows into a texture (made on first use) and returns it.
+        /// </summary>
+        protected static int CopyScreen(int texture, int w, int h)
+        {
+            if (texture == 0) texture = GL.GenTexture();
+            GL.BindTexture(TextureTarget.Texture2D, texture);
+            GL.TexParameter(TextureTarget.Texture2D, TextureParameterName.TextureMinFilter, (int)TextureMinFilter.Nearest);
+            GL.TexParameter(TextureTarget.Texture2D, TextureParameterName.TextureMagFilter, (int)TextureMagFilter.Nearest);
+            GL.CopyTexImage2D(TextureTarget.Texture2D, 0, PixelInternalFormat.Rgb, 0, 0, w, h, 0);
+            return texture;
+        }
+
+        /// <summary>
         /// A quad over the whole control, with texture coordinates 0-1.
         /// </summary>
         protected static void ScreenQuad(GLSV engine)
@@ -105,11 +118,7 @@ namespace GLSV
             }
             if (left && right)
             {
-                if (_leftImage == 0) _leftImage = GL.GenTexture();
-                GL.BindTexture(TextureTarget.Texture2D, _leftImage);
-                GL.TexParameter(TextureTarget.Texture2D, TextureParameterName.TextureMinFilter, (int)TextureMinFilter.Nearest);
-                GL.TexParameter(TextureTarget.Texture2D, TextureParameterName.TextureMagFilter, (int)TextureMagFilter.Nearest);
-                GL.CopyTexImage2D(TextureTarget.Texture2D, 0, PixelInternalFormat.Rgb, 0, 0, w, h, 0);
+                _leftImage = CopyScreen(_leftImage, w, h);
                 GL.Clear(ClearBufferMask.ColorBufferBit | ClearBufferMask.DepthBufferBit);
             }
             if (right)
@@ -161,11 +170,7 @@ namespace GLSV
             if (left)
             {
                 engine.RenderEye(EActiveEye.LeftEye, 0, 0, w, h);
-                if (_leftImage == 0) _leftImage = GL.GenTexture();
-                GL.BindTexture(TextureTarget.Texture2D, _leftImage);
-                GL.TexParameter(TextureTarget.Texture2D, TextureParameterName.TextureMinFilter, (int)TextureMinFilter.Nearest);
-                GL.TexParameter(TextureTarget.Texture2D, TextureParameterName.TextureMagFilter, (int)TextureMagFilter.Nearest);
-                GL.CopyTexImage2D(TextureTarget.Texture2D, 0, PixelInternalFormat.Rgb, 0, 0, w, h, 0);
+                _leftImage = CopyScreen(_leftImage, w, h);
             }
             GL.Clear(ClearBufferMask.ColorBufferBit | ClearBufferMask.DepthBufferBit);
             if (right) engine.RenderEye(EActiveEye.RightEye, 0, 0, w, h);

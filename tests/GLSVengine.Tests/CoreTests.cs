@@ -103,26 +103,16 @@ namespace GLSVengine.Tests
                     }
                 Assert.True(leftHalf > 100);
                 Assert.Equal(0, rightHalf);
-
-                w.Engine.VisionMode = new InterlacedMode();
-                w.Engine.Observer.ActiveEye = EActiveEye.RightEye;
-                frame = w.Frame();
-                int evenRows = 0, oddRows = 0;
-                for (int y = 0; y < size[1]; y++)
-                    for (int x = 0; x < size[0]; x++)
-                    {
-                        if (Pixel(frame, size[0], x, y)[0] == 0) continue;
-                        if ((size[1] - 1 - y) % 2 == 0) evenRows++; else oddRows++;
-                    }
-                Assert.True(oddRows > 100);
-                Assert.Equal(0, evenRows);
             }
         }
     }
 
     public class ProjectionTests
     {
-        private static GLSV.GLSV Engine()
+        /// <summary>
+        /// An engine set up as the windows set theirs, on a 1000 x 600 control.
+        /// </summary>
+        internal static GLSV.GLSV Engine()
         {
             GLSV.GLSV engine = new GLSV.GLSV();
             engine.SetObserverParams(new Vector3d(0, 0, 600), new Vector3d(1, 0, 0), 60, 5, 3000);

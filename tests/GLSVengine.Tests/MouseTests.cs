@@ -9,10 +9,7 @@ namespace GLSVengine.Tests
     {
         private static GLSV.GLSV Engine()
         {
-            GLSV.GLSV engine = new GLSV.GLSV();
-            engine.SetObserverParams(new Vector3d(0, 0, 600), new Vector3d(1, 0, 0), 60, 5, 3000);
-            engine.SetDisplayParams(Vector3d.Zero, new Vector3d(1, 0, 0), new Vector3d(0, 0, 1), 475, 295);
-            engine.SetViewportParams(1000, 600, 1680, 1050);
+            GLSV.GLSV engine = ProjectionTests.Engine();
             engine.SetPointer3D();
             return engine;
         }
