@@ -292,9 +292,9 @@ namespace GLSVengine
             // Skipped while no 3D sounds exist, as in scene one.
             if (_engine.Audio3D.ListSounds.Count > 0)
             {
-                // Forward vector is Horizontal crossed with the reversed display normal, and up is
-                // forward crossed with Horizontal. For example, Horizontal (1,0,0) and a
-                // Perpendicular of (0,0,1) give forward (0,1,0) and up (0,0,-1).
+                // Up is Horizontal crossed with the reversed display normal, and forward is up
+                // crossed with Horizontal. For example, Horizontal (1,0,0) and a
+                // Perpendicular of (0,0,1) give up (0,1,0) and forward (0,0,-1).
                 Vector3d listenerOrientation = Vector3d.Cross(_engine.Observer.Horizontal, -_engine.Display.Perpendicular);
                 listenerOrientation.Normalize();
 
@@ -303,10 +303,10 @@ namespace GLSVengine
 
 
                 if (_changeListener)
-                    _engine.Audio3D.SetListener(_engine.Observer.Position, listenerOrientation, listenerOrientation_2);
+                    _engine.Audio3D.SetListener(_engine.Observer.Position, listenerOrientation_2, listenerOrientation);
                 else
                 {
-                    _engine.Audio3D.SetListener(_engine.Pointer3D.Position, listenerOrientation, listenerOrientation_2);
+                    _engine.Audio3D.SetListener(_engine.Pointer3D.Position, listenerOrientation_2, listenerOrientation);
                 }
 
             }

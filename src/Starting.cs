@@ -443,7 +443,7 @@ namespace GLSVengine
             Vector3d horizontal = Vector3d.Cross(perp, _engine.Observer.Horizontal);
             horizontal.Normalize();
 
-            _engine.Audio3D.SetListener(_engine.Observer.Position, perp, horizontal);
+            _engine.Audio3D.SetListener(_engine.Observer.Position, horizontal, perp);
             _engine.Audio3D.ListSounds[0].Play(Loops.LOOP_FOREVER);
             sceneLoaded = true;
         }

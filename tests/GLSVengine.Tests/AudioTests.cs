@@ -122,7 +122,7 @@ namespace GLSVengine.Tests
         {
             Audio3D audio = new Audio3D();
             audio.AddSound(new Vector3d(0, 0, 500), WindowsPath("tone.wav"), 0);
-            audio.SetListener(new Vector3d(0, 0, 600), new Vector3d(0, 1, 0), new Vector3d(0, 0, -1));
+            audio.SetListener(new Vector3d(0, 0, 600), new Vector3d(0, 0, -1), new Vector3d(0, 1, 0));
             Sound3D sound = audio.ListSounds[0];
 
             sound.Play(Loops.LOOP_OFF);
@@ -157,10 +157,29 @@ namespace GLSVengine.Tests
             Assert.True(Level(300) < 0.001, "the replaced sound still plays");
         }
 
+        [Fact]
+        public void SoundOnTheListenersRightIsHeardOnTheRight()
+        {
+            // The listener as Starting and Audio set it: at the observer, facing the display.
+            Audio3D audio = new Audio3D();
+            audio.SetListener(new Vector3d(0, 0, 600), new Vector3d(0, 0, -1), new Vector3d(0, 1, 0));
+            audio.AddSound(new Vector3d(300, 0, 600), WindowsPath("tone.wav"), 0);
+            audio.ListSounds[0].Play(Loops.LOOP_FOREVER);
+            try
+            {
+                Thread.Sleep(100);
+                Assert.True(Level(250, 1) > 2 * Level(250, 0), "a sound on the right is not louder on the right");
+            }
+            finally
+            {
+                audio.ListSounds[0].AjustVolume(0);
+            }
+        }
+
         /// <summary>
         /// Root mean square of what the capture receives in the next milliseconds.
         /// </summary>
-        private static double Level(int milliseconds)
+        private static double Level(int milliseconds, int channel = -1)
         {
             Assert.True(File.Exists(Capture), "no capture at " + Capture + ": see the class comment");
             long from = new FileInfo(Capture).Length;
@@ -184,8 +203,10 @@ namespace GLSVengine.Tests
 
             double sum = 0;
             int count = 0;
-            for (int i = 0; i + bits / 8 <= tail.Length; i += bits / 8, count++)
+            for (int i = 0; i + bits / 8 <= tail.Length; i += bits / 8)
             {
+                if (channel >= 0 && i / (bits / 8) % channels != channel) continue;
+                count++;
                 double s = bits == 32 ? BitConverter.ToSingle(tail, i) : BitConverter.ToInt16(tail, i) / 32768.0;
                 sum += s * s;
             }
