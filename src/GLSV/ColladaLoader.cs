@@ -4,6 +4,7 @@ using System.Globalization;
 using System.IO;
 using System.Xml;
 using OpenTK;
+using OpenTK.Graphics.OpenGL;
 
 namespace GLSV
 {
@@ -51,6 +52,21 @@ namespace GLSV
         public ColladaMaterial Material;
 
         public int VertexCount { get { return Positions.Length / 3; } }
+
+        /// <summary>
+        /// Sends the triangles to GL, with their normals and texture coordinates where they have them.
+        /// </summary>
+        public void Draw()
+        {
+            GL.Begin(PrimitiveType.Triangles);
+            for (int v = 0; v < VertexCount; v++)
+            {
+                if (Normals != null) GL.Normal3(Normals[v * 3], Normals[v * 3 + 1], Normals[v * 3 + 2]);
+                if (TexCoords != null) GL.TexCoord2(TexCoords[v * 2], TexCoords[v * 2 + 1]);
+                GL.Vertex3(Positions[v * 3], Positions[v * 3 + 1], Positions[v * 3 + 2]);
+            }
+            GL.End();
+        }
     }
 
     /// <summary>

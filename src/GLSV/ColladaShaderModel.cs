@@ -53,14 +53,7 @@ namespace GLSV
                     if (part.Material == null) GL.Color4(1f, 1f, 1f, 1f);
                     else GL.Color4(part.Material.Diffuse);
                     _engine.Shader.SetSurface(part.Material == null ? 0 : part.Material.TextureId);
-                    GL.Begin(PrimitiveType.Triangles);
-                    for (int v = 0; v < part.VertexCount; v++)
-                    {
-                        if (part.Normals != null) GL.Normal3(part.Normals[v * 3], part.Normals[v * 3 + 1], part.Normals[v * 3 + 2]);
-                        if (part.TexCoords != null) GL.TexCoord2(part.TexCoords[v * 2], part.TexCoords[v * 2 + 1]);
-                        GL.Vertex3(part.Positions[v * 3], part.Positions[v * 3 + 1], part.Positions[v * 3 + 2]);
-                    }
-                    GL.End();
+                    part.Draw();
                 }
                 GL.PopMatrix();
             }

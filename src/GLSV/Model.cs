@@ -94,12 +94,20 @@ namespace GLSV
         protected void ApplyTransform()
         {
             GL.Translate(_center.X, _center.Y, _center.Z);
-            Quaternion rot = RotationUtils.QuatfromEuler(_eulerRotation, _rotOrder);
+            Rotate(_eulerRotation, _rotOrder);
+            GL.Scale(_scale.X, _scale.Y, _scale.Z);
+            GL.Translate(_position.X - _center.X, _position.Y - _center.Y, _position.Z - _center.Z);
+        }
+
+        /// <summary>
+        /// Multiplies GL's matrix by the rotation of these Euler angles (degrees).
+        /// </summary>
+        protected static void Rotate(Vector3d eulerDegrees, RotationOrder order)
+        {
+            Quaternion rot = RotationUtils.QuatfromEuler(eulerDegrees, order);
             float angle = RotationUtils.GetAxisAngle(rot.W);
             if (angle != 0 && rot.Xyz.Length > 0)
                 GL.Rotate(angle * 180.0 / Math.PI, rot.X, rot.Y, rot.Z);
-            GL.Scale(_scale.X, _scale.Y, _scale.Z);
-            GL.Translate(_position.X - _center.X, _position.Y - _center.Y, _position.Z - _center.Z);
         }
 
         /// <summary>

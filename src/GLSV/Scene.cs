@@ -77,10 +77,7 @@ namespace GLSV
         {
             GL.PushMatrix();
             ApplyTransform();
-            Quaternion rot = RotationUtils.QuatfromEuler(_rotation, _rotOrder);
-            float angle = RotationUtils.GetAxisAngle(rot.W);
-            if (angle != 0 && rot.Xyz.Length > 0)
-                GL.Rotate(angle * 180.0 / Math.PI, rot.X, rot.Y, rot.Z);
+            Rotate(_rotation, _rotOrder);
             _sceneRoot.Draw();
             GL.PopMatrix();
         }
@@ -184,14 +181,7 @@ namespace GLSV
             {
                 ColladaTriangles part = _mesh.Parts[i];
                 BeginSurface(_colors[i], _materials[i], part.Material == null ? 0 : part.Material.TextureId);
-                GL.Begin(PrimitiveType.Triangles);
-                for (int v = 0; v < part.VertexCount; v++)
-                {
-                    if (part.Normals != null) GL.Normal3(part.Normals[v * 3], part.Normals[v * 3 + 1], part.Normals[v * 3 + 2]);
-                    if (part.TexCoords != null) GL.TexCoord2(part.TexCoords[v * 2], part.TexCoords[v * 2 + 1]);
-                    GL.Vertex3(part.Positions[v * 3], part.Positions[v * 3 + 1], part.Positions[v * 3 + 2]);
-                }
-                GL.End();
+                part.Draw();
                 EndSurface();
             }
             GL.PopMatrix();
