@@ -20,25 +20,41 @@ namespace GLSVengine.Tests
     {
         private const int W = 320, H = 200;
         private static readonly string Bin = AppDomain.CurrentDomain.BaseDirectory;
-        private readonly Form _form;
-        private readonly GLSV.GLSV _engine;
+        private Form _form;
+        private OpenTK.GLControl _control;
+        private GLSV.GLSV _engine;
 
         public ShaderTests()
         {
-            _form = new Form { ClientSize = new Size(W, H) };
-            OpenTK.GLControl control = new OpenTK.GLControl { Dock = DockStyle.Fill };
-            _form.Controls.Add(control);
-            _form.Show();
-            Application.DoEvents();
-            control.MakeCurrent();
-            _engine = new GLSV.GLSV();
-            _engine.SetViewportParams(W, H, W, H);
-            _engine.ClearColor = Color.Black;
+            WindowDriver.OnUi(() =>
+            {
+                _form = new Form { ClientSize = new Size(W, H) };
+                _control = new OpenTK.GLControl { Dock = DockStyle.Fill };
+                _form.Controls.Add(_control);
+                _form.Show();
+                Application.DoEvents();
+                _control.MakeCurrent();
+                _engine = new GLSV.GLSV();
+                _engine.SetViewportParams(W, H, W, H);
+                _engine.ClearColor = Color.Black;
+            });
         }
 
         public void Dispose()
         {
-            _form.Dispose();
+            WindowDriver.OnUi(() => _form.Dispose());
+        }
+
+        /// <summary>
+        /// Runs a test's GL work on the windows' UI thread, with this control's context current.
+        /// </summary>
+        private void OnGl(Action test)
+        {
+            WindowDriver.OnUi(() =>
+            {
+                _control.MakeCurrent();
+                test();
+            });
         }
 
         private void AddCube(Vector3d position, double size)
@@ -71,104 +87,122 @@ namespace GLSVengine.Tests
         [Fact]
         public void DepthFilterDarkensWhatLiesDeepUntilToggledOrCleared()
         {
-            AddBackdrop();
-            AddCube(Vector3d.Zero, 20);
-            _engine.setVisionMode(VisionModes.MONO_SHADERS);
-            Filtrable mode = (Filtrable)_engine.VisionMode;
+            OnGl(() =>
+            {
+                AddBackdrop();
+                AddCube(Vector3d.Zero, 20);
+                _engine.setVisionMode(VisionModes.MONO_SHADERS);
+                Filtrable mode = (Filtrable)_engine.VisionMode;
 
-            Type type = typeof(Starting).Assembly.GetType("GLSVengine.DepthFilter");
-            FilterBase depth = (FilterBase)FormatterServices.GetUninitializedObject(type);
-            type.GetProperty("DivisionPoint").SetValue(depth, 0.5f);
-            type.GetProperty("DepthReduction").SetValue(depth, 35f);
-            BindingFlags hidden = BindingFlags.NonPublic | BindingFlags.Instance;
-            typeof(FilterBase).GetField("_engine", hidden).SetValue(depth, _engine);
-            typeof(FilterBase).GetField("vertexPath", hidden).SetValue(depth, Bin + "\\shaders\\filters\\depthDraw.vert");
-            typeof(FilterBase).GetField("fragmentPath", hidden).SetValue(depth, Bin + "\\shaders\\filters\\depthDraw.frag");
-            type.GetMethod("Init", hidden).Invoke(depth, null);
-            mode.setFilter(depth);
-            mode.enableFilter();
+                Type type = typeof(Starting).Assembly.GetType("GLSVengine.DepthFilter");
+                FilterBase depth = (FilterBase)FormatterServices.GetUninitializedObject(type);
+                type.GetProperty("DivisionPoint").SetValue(depth, 0.5f);
+                type.GetProperty("DepthReduction").SetValue(depth, 35f);
+                BindingFlags hidden = BindingFlags.NonPublic | BindingFlags.Instance;
+                typeof(FilterBase).GetField("_engine", hidden).SetValue(depth, _engine);
+                typeof(FilterBase).GetField("vertexPath", hidden).SetValue(depth, Bin + "\\shaders\\filters\\depthDraw.vert");
+                typeof(FilterBase).GetField("fragmentPath", hidden).SetValue(depth, Bin + "\\shaders\\filters\\depthDraw.frag");
+                type.GetMethod("Init", hidden).Invoke(depth, null);
+                mode.setFilter(depth);
+                mode.enableFilter();
 
-            byte[] far = Draw(10, 10);
-            Assert.InRange(far[0], 140, 190);
-            Assert.InRange(Pixel(W / 2, H / 2)[0], 250, 255);
+                byte[] far = Draw(10, 10);
+                Assert.InRange(far[0], 140, 190);
+                Assert.InRange(Pixel(W / 2, H / 2)[0], 250, 255);
 
-            mode.toggleFilter();
-            Assert.InRange(Draw(10, 10)[0], 250, 255);
-            mode.toggleFilter();
-            Assert.InRange(Draw(10, 10)[0], 140, 190);
+                mode.toggleFilter();
+                Assert.InRange(Draw(10, 10)[0], 250, 255);
+                mode.toggleFilter();
+                Assert.InRange(Draw(10, 10)[0], 140, 190);
 
-            mode.setFilter(ShaderFilters.NO_FILTER);
-            mode.enableFilter();
-            Assert.Null(mode.getFilter());
-            Assert.InRange(Draw(10, 10)[0], 250, 255);
+                mode.setFilter(ShaderFilters.NO_FILTER);
+                mode.enableFilter();
+                Assert.Null(mode.getFilter());
+                Assert.InRange(Draw(10, 10)[0], 250, 255);
+            });
         }
 
         /// <summary>Starting's D: the sepia pass reads the blur pass, so a black pixel beside a white edge turns sepia grey.</summary>
         [Fact]
         public void DoublePassFilterTonesTheBlurredImage()
         {
-            AddCube(new Vector3d(-500, 0, -600), 500);
-            _engine.setVisionMode(VisionModes.MONO_SHADERS);
-            string folder = Path.Combine(Bin, "shaders") + "\\filters\\";
-            Filtrable mode = (Filtrable)_engine.VisionMode;
-            mode.setFilter(new DoublePassFilter(folder + "blur.vert", folder + "sepia.vert", folder + "blur.frag", folder + "sepia.frag", _engine));
-            mode.enableFilter();
+            OnGl(() =>
+            {
+                AddCube(new Vector3d(-500, 0, -600), 500);
+                _engine.setVisionMode(VisionModes.MONO_SHADERS);
+                string folder = Path.Combine(Bin, "shaders") + "\\filters\\";
+                Filtrable mode = (Filtrable)_engine.VisionMode;
+                mode.setFilter(new DoublePassFilter(folder + "blur.vert", folder + "sepia.vert", folder + "blur.frag", folder + "sepia.frag", _engine));
+                mode.enableFilter();
 
-            byte[] edge = Draw(W / 2 + 1, H / 2);
-            Assert.True(edge[0] > 20 && edge[0] > edge[1] && edge[1] > edge[2], string.Join(",", edge));
+                byte[] edge = Draw(W / 2 + 1, H / 2);
+                Assert.True(edge[0] > 20 && edge[0] > edge[1] && edge[1] > edge[2], string.Join(",", edge));
+            });
         }
 
         /// <summary>Starting's X.</summary>
         [Fact]
         public void RightSeesFromTheRightEye()
         {
-            _engine.setVisionMode(VisionModes.RIGHT);
-            Assert.IsType<MonoShaderMode>(_engine.VisionMode);
-            Assert.Equal(EActiveEye.RightEye, _engine.Observer.ActiveEye);
+            OnGl(() =>
+            {
+                _engine.setVisionMode(VisionModes.RIGHT);
+                Assert.IsType<MonoShaderMode>(_engine.VisionMode);
+                Assert.Equal(EActiveEye.RightEye, _engine.Observer.ActiveEye);
+            });
         }
 
         /// <summary>Starting's C: rows counted from the top, even ones the left eye's.</summary>
         [Fact]
         public void InterlacedGivesTheTopRowToTheLeftEye()
         {
-            AddBackdrop();
-            _engine.setVisionMode(VisionModes.INTERLEAVED_SHADERS);
-            _engine.Observer.ActiveEye = EActiveEye.LeftEye;
-            Assert.Equal(255, Draw(W / 2, H - 1)[0]);
-            Assert.Equal(0, Pixel(W / 2, H - 2)[0]);
-            _engine.Observer.ActiveEye = EActiveEye.RightEye;
-            Assert.Equal(0, Draw(W / 2, H - 1)[0]);
-            Assert.Equal(255, Pixel(W / 2, H - 2)[0]);
+            OnGl(() =>
+            {
+                AddBackdrop();
+                _engine.setVisionMode(VisionModes.INTERLEAVED_SHADERS);
+                _engine.Observer.ActiveEye = EActiveEye.LeftEye;
+                Assert.Equal(255, Draw(W / 2, H - 1)[0]);
+                Assert.Equal(0, Pixel(W / 2, H - 2)[0]);
+                _engine.Observer.ActiveEye = EActiveEye.RightEye;
+                Assert.Equal(0, Draw(W / 2, H - 1)[0]);
+                Assert.Equal(255, Pixel(W / 2, H - 2)[0]);
+            });
         }
 
         /// <summary>Starting's B: both halves drawn, each warped so that its corners stay black.</summary>
         [Fact]
         public void LensModeDrawsBothHalvesWarped()
         {
-            AddBackdrop();
-            _engine.setVisionMode(VisionModes.OCULUS_RIFT_SHADERS);
-            Assert.Equal(255, Draw(W / 4, H / 2)[0]);
-            Assert.Equal(255, Pixel(3 * W / 4, H / 2)[0]);
-            Assert.Equal(0, Pixel(W / 2 + 1, 1)[0]);
-            Assert.Equal(0, Pixel(W - 2, H - 2)[0]);
+            OnGl(() =>
+            {
+                AddBackdrop();
+                _engine.setVisionMode(VisionModes.OCULUS_RIFT_SHADERS);
+                Assert.Equal(255, Draw(W / 4, H / 2)[0]);
+                Assert.Equal(255, Pixel(3 * W / 4, H / 2)[0]);
+                Assert.Equal(0, Pixel(W / 2 + 1, 1)[0]);
+                Assert.Equal(0, Pixel(W - 2, H - 2)[0]);
+            });
         }
 
         /// <summary>Job 1: the duck lit by a LightForShader whose node, drawn after it, places the light.</summary>
         [Fact]
         public void ColladaShaderModelIsLitByTheLightOfItsFrame()
         {
-            _engine.ShaderMode = true;
-            _engine.setVisionMode(VisionModes.MONO_SHADERS);
-            _engine.AddSceneObject(new ColladaShaderModel("duck", Vector3d.Zero, Vector3d.One, 0,
-                Bin + "\\resources\\meshes\\collada\\", "duck.dae", _engine));
-            float[] white = { 1f, 1f, 1f, 1f };
-            Node lightNode = new Node("l", new Vector3d(0, 0, 150), 0, new List<Model>(), _engine);
-            lightNode.attachModel(new LightForShader(Vector3d.Zero, 300f, white, white));
-            _engine.AddSceneObject(lightNode);
+            OnGl(() =>
+            {
+                _engine.ShaderMode = true;
+                _engine.setVisionMode(VisionModes.MONO_SHADERS);
+                _engine.AddSceneObject(new ColladaShaderModel("duck", Vector3d.Zero, Vector3d.One, 0,
+                    Bin + "\\resources\\meshes\\collada\\", "duck.dae", _engine));
+                float[] white = { 1f, 1f, 1f, 1f };
+                Node lightNode = new Node("l", new Vector3d(0, 0, 150), 0, new List<Model>(), _engine);
+                lightNode.attachModel(new LightForShader(Vector3d.Zero, 300f, white, white));
+                _engine.AddSceneObject(lightNode);
 
-            Assert.InRange(Draw(W / 2, H / 2)[0], 180, 255);
-            lightNode.Position = new Vector3d(0, 0, 1000);
-            Assert.InRange(Draw(W / 2, H / 2)[0], 30, 70);
+                Assert.InRange(Draw(W / 2, H / 2)[0], 180, 255);
+                lightNode.Position = new Vector3d(0, 0, 1000);
+                Assert.InRange(Draw(W / 2, H / 2)[0], 30, 70);
+            });
         }
     }
 }
