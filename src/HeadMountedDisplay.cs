@@ -89,6 +89,7 @@ namespace GLSVengine
             this.glControl1.Paint += new System.Windows.Forms.PaintEventHandler(this.glControl1_Paint);
             this.glControl1.Resize += new System.EventHandler(this.glControl1_Resize);
             this.glControl1.KeyDown += new System.Windows.Forms.KeyEventHandler(this.glControl1_KeyDown);
+            this.glControl1.DoubleClick += new System.EventHandler(this.glControl1_DoubleClick);
 
             this.Controls.Add(this.glControl1);
         }

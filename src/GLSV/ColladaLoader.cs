@@ -148,6 +148,8 @@ namespace GLSV
             foreach (ColladaNodeData child in node.Children) Collect(child);
         }
 
+        private static readonly string[] TransformNames = { "matrix", "translate", "rotate", "scale" };
+
         private ColladaNodeData ReadNode(XmlElement e, Matrix4d parentWorld)
         {
             ColladaNodeData node = new ColladaNodeData { Id = e.GetAttribute("id") };
@@ -155,7 +157,7 @@ namespace GLSV
             foreach (XmlNode x in e.ChildNodes)
             {
                 XmlElement t = x as XmlElement;
-                if (t == null) continue;
+                if (t == null || Array.IndexOf(TransformNames, t.LocalName) < 0) continue;
                 double[] v = Numbers(t.InnerText);
                 Matrix4d m;
                 if (t.LocalName == "matrix")
@@ -167,8 +169,7 @@ namespace GLSV
                 else if (t.LocalName == "translate") m = Matrix4d.CreateTranslation(v[0], v[1], v[2]);
                 else if (t.LocalName == "rotate")
                     m = Matrix4d.CreateFromAxisAngle(new Vector3d(v[0], v[1], v[2]), v[3] * Math.PI / 180.0);
-                else if (t.LocalName == "scale") m = Matrix4d.Scale(v[0], v[1], v[2]);
-                else continue;
+                else m = Matrix4d.Scale(v[0], v[1], v[2]);
                 node.Local = m * node.Local;
             }
             Matrix4d world = node.Local * parentWorld;

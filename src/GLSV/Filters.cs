@@ -15,13 +15,13 @@ namespace GLSV
         internal abstract void Draw(GLSV engine, EActiveEye eye, int x, int y, int w, int h);
 
         /// <summary>
-        /// Draws the eye's view into a target, filling it.
+        /// Draws the eye's view (through the whole window, or one half of it) into a target, filling it.
         /// </summary>
-        internal static void RenderInto(Render2SingleAndDepthTexture target, GLSV engine, EActiveEye eye)
+        internal static void RenderInto(Render2SingleAndDepthTexture target, GLSV engine, EActiveEye eye, int half = 0)
         {
             target.Bind();
             GL.Clear(ClearBufferMask.ColorBufferBit | ClearBufferMask.DepthBufferBit);
-            engine.RenderEye(eye, 0, 0, target.Width, target.Height);
+            engine.RenderEye(eye, 0, 0, target.Width, target.Height, half);
         }
     }
 
@@ -52,13 +52,10 @@ namespace GLSV
         }
 
         /// <summary>
-        /// Makes the render target, of the display's size in pixels, with the program of the two files.
+        /// Makes the render target with the program of vertexPath and fragmentPath (DepthFilter's own).
         /// </summary>
         protected virtual void Init()
         {
-            myRender2Single = new Render2SingleAndDepthTexture((int)_engine.Viewport.SizeDisplayInPixels.X,
-                (int)_engine.Viewport.SizeDisplayInPixels.Y, vertexPath, fragmentPath, _engine.Shader);
-            textureSingle = myRender2Single.getTextureIDs()[0];
         }
 
         /// <summary>
@@ -170,7 +167,7 @@ namespace GLSV
 
         /// <summary>
         /// Draws the textures over the current viewport through the program: colorTexture (unit 0),
-        /// depthTexture (unit 1), texelSize, near and far, the control's height, and the filter's own uniforms.
+        /// depthTexture (unit 1), texelSize, near and far, and the filter's own uniforms.
         /// </summary>
         internal void Draw(GLSV engine, FilterBase filter)
         {
@@ -184,7 +181,6 @@ namespace GLSV
             GL.Uniform2(GL.GetUniformLocation(_program, "texelSize"), 1f / _width, 1f / _height);
             GL.Uniform1(GL.GetUniformLocation(_program, "near"), (float)engine.Observer.Near);
             GL.Uniform1(GL.GetUniformLocation(_program, "far"), (float)engine.Observer.Far);
-            GL.Uniform1(GL.GetUniformLocation(_program, "height"), (float)engine.Viewport.Height);
             if (filter != null) filter.setShaderParameters(_program);
             GL.Disable(EnableCap.DepthTest);
             GL.Begin(PrimitiveType.Quads);

@@ -23,6 +23,7 @@ namespace GLSV
         private bool _lighting;
         private float[] _ambient = { 0.2f, 0.2f, 0.2f, 1f };
         private bool _shaderMode;
+        private PolygonMode _scenePolygonMode = PolygonMode.Fill;
         private readonly Shader _shader = new Shader();
         private readonly Audio2D _audio2D = new Audio2D();
         private readonly Audio3D _audio3D = new Audio3D();
@@ -52,10 +53,11 @@ namespace GLSV
         }
 
         /// <summary>
-        /// Makes the vision mode named and sets it.
+        /// Makes the vision mode named and sets it, seen from the centre eye (RIGHT: the right eye).
         /// </summary>
         public void setVisionMode(VisionModes mode)
         {
+            _observer.ActiveEye = EActiveEye.CenterEye;
             switch (mode)
             {
                 case VisionModes.MONO_SHADERS:
@@ -74,8 +76,6 @@ namespace GLSV
                 case VisionModes.OCULUS_RIFT_SHADERS:
                     _visionMode = new OculusRiftShaderMode();
                     break;
-                default:
-                    throw new NotSupportedException(mode.ToString());
             }
         }
 
@@ -163,23 +163,31 @@ namespace GLSV
         }
 
         /// <summary>
-        /// Clears colour and depth and draws the scene through the current vision mode.
+        /// Clears colour and depth and draws the scene through the current vision mode. The scene is
+        /// drawn in GL's polygon mode (Starting's K sets lines); the mode's own passes are drawn filled.
         /// </summary>
         public void DrawScene()
         {
+            int[] polygonMode = new int[2];
+            GL.GetInteger(GetPName.PolygonMode, polygonMode);
+            _scenePolygonMode = (PolygonMode)polygonMode[0];
+            GL.PolygonMode(MaterialFace.FrontAndBack, PolygonMode.Fill);
             GL.Viewport(0, 0, _viewport.Width, _viewport.Height);
             GL.Clear(ClearBufferMask.ColorBufferBit | ClearBufferMask.DepthBufferBit | ClearBufferMask.StencilBufferBit);
             _visionMode.Draw(this);
+            GL.PolygonMode(MaterialFace.FrontAndBack, _scenePolygonMode);
         }
 
         /// <summary>
-        /// Draws the scene seen from one eye into a part of the control.
+        /// Draws the scene seen from one eye into a part of the control, through the whole window, or
+        /// through its left (half -1) or right (half 1) half.
         /// </summary>
-        public void RenderEye(EActiveEye eye, int x, int y, int width, int height)
+        public void RenderEye(EActiveEye eye, int x, int y, int width, int height, int half = 0)
         {
             GL.Viewport(x, y, width, height);
+            GL.PolygonMode(MaterialFace.FrontAndBack, _scenePolygonMode);
             GL.MatrixMode(MatrixMode.Projection);
-            Matrix4d projection = ProjectionMatrix(eye);
+            Matrix4d projection = ProjectionMatrix(eye, half);
             GL.LoadMatrix(ref projection);
             GL.MatrixMode(MatrixMode.Modelview);
             Matrix4d view = ViewMatrix(eye);
@@ -204,6 +212,7 @@ namespace GLSV
             if (_pointer3D != null) _pointer3D.Draw();
             Model.DrawingEye = EActiveEye.CenterEye;
             GL.Disable(EnableCap.Lighting);
+            GL.PolygonMode(MaterialFace.FrontAndBack, PolygonMode.Fill);
         }
 
         /// <summary>
@@ -239,14 +248,15 @@ namespace GLSV
         }
 
         /// <summary>
-        /// Off-axis frustum from the eye through the part of the display that the control covers.
+        /// Off-axis frustum from the eye through the part of the display that the control covers, or
+        /// through its left (half -1) or right (half 1) half.
         /// </summary>
-        public Matrix4d ProjectionMatrix(EActiveEye eye)
+        public Matrix4d ProjectionMatrix(EActiveEye eye, int half = 0)
         {
             Vector2d mm = MmPerPixel();
-            double w = _viewport.Width * mm.X;
+            double w = _viewport.Width * mm.X / (half == 0 ? 1 : 2);
             double h = _viewport.Height * mm.Y;
-            Vector3d rel = _observer.EyePosition(eye) - WindowCenter(eye);
+            Vector3d rel = _observer.EyePosition(eye) - WindowCenter(eye) - Horizontal() * (half * w / 2);
             double ex = Vector3d.Dot(rel, Horizontal());
             double ey = Vector3d.Dot(rel, _display.Up);
             double d = Math.Max(Vector3d.Dot(rel, Normal()), 1e-6);

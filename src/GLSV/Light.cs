@@ -1,3 +1,4 @@
+using System;
 using OpenTK;
 using OpenTK.Graphics.OpenGL;
 
@@ -28,7 +29,7 @@ namespace GLSV
         }
 
         /// <summary>
-        /// Spot cut-off in degrees, handed to GL as it is.
+        /// Spot cut-off in degrees; GL takes 0-90 or 180 (no cone), so above 90 it gets 180 and below 0 it gets 0.
         /// </summary>
         public float SpotCutOff { get { return _spotCutOff; } set { _spotCutOff = value; } }
 
@@ -41,7 +42,7 @@ namespace GLSV
             GL.Light(light, LightParameter.Ambient, _ambient);
             GL.Light(light, LightParameter.Diffuse, _diffuse);
             GL.Light(light, LightParameter.Specular, _specular);
-            GL.Light(light, LightParameter.SpotCutoff, _spotCutOff);
+            GL.Light(light, LightParameter.SpotCutoff, _spotCutOff > 90 ? 180 : Math.Max(0f, _spotCutOff));
             GL.Enable((EnableCap)_lightName);
             GL.PopMatrix();
         }

@@ -37,7 +37,6 @@ namespace GLSV
             set { _horizontal = value; }
         }
 
-        public double Interaxial { get { return _interaxial; } }
         public double Near { get { return _near; } }
         public double Far { get { return _far; } }
 

@@ -24,8 +24,6 @@ namespace GLSV
         /// </summary>
         public Vector3d CoordOpenGl { get { return _position; } }
 
-        public bool Visible { get { return _visible; } }
-
         public void Show()
         {
             _visible = true;

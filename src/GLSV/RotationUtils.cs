@@ -9,7 +9,8 @@ namespace GLSV
     public static class RotationUtils
     {
         /// <summary>
-        /// Quaternion of the Euler angles (degrees) applied in the given order, the first letter first.
+        /// Quaternion of the Euler angles (degrees) as GL.Rotate about the axes in the order's letters:
+        /// the last letter's axis turns the points first (XYZ is the matrix Rx Ry Rz: Z, then Y, then X).
         /// </summary>
         public static Quaternion QuatfromEuler(Vector3d eulerDegrees, RotationOrder order)
         {
@@ -18,12 +19,12 @@ namespace GLSV
             Quaternion qz = Quaternion.FromAxisAngle(Vector3.UnitZ, (float)(eulerDegrees.Z * Math.PI / 180.0));
             switch (order)
             {
-                case RotationOrder.XZY: return qy * qz * qx;
-                case RotationOrder.YXZ: return qz * qx * qy;
-                case RotationOrder.YZX: return qx * qz * qy;
-                case RotationOrder.ZXY: return qy * qx * qz;
-                case RotationOrder.ZYX: return qx * qy * qz;
-                default: return qz * qy * qx;
+                case RotationOrder.XZY: return qx * qz * qy;
+                case RotationOrder.YXZ: return qy * qx * qz;
+                case RotationOrder.YZX: return qy * qz * qx;
+                case RotationOrder.ZXY: return qz * qx * qy;
+                case RotationOrder.ZYX: return qz * qy * qx;
+                default: return qx * qy * qz;
             }
         }
 

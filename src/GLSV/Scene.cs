@@ -165,9 +165,6 @@ namespace GLSV
             }
         }
 
-        /// <summary>The shared mesh data.</summary>
-        public ColladaMesh Mesh { get { return _mesh; } }
-
         private static int ToByte(float f)
         {
             return (int)(Math.Max(0f, Math.Min(1f, f)) * 255);

@@ -64,8 +64,8 @@ namespace GLSV
     }
 
     /// <summary>
-    /// The eyes side by side, left eye in the left half, each half warped by a lens (barrel)
-    /// distortion shader.
+    /// The eyes side by side, left eye in the left half, each seen through its own half of the window
+    /// (so nothing is squeezed) and warped by a lens (barrel) distortion shader.
     /// </summary>
     public class OculusRiftShaderMode : VisionMode
     {
@@ -83,7 +83,7 @@ namespace GLSV
 
         private void DrawEye(GLSV engine, EActiveEye eye, int x, int w, int h)
         {
-            Filter.RenderInto(_eyeImage, engine, eye);
+            Filter.RenderInto(_eyeImage, engine, eye, eye == EActiveEye.LeftEye ? -1 : 1);
             GL.BindFramebuffer(FramebufferTarget.Framebuffer, 0);
             GL.Viewport(x, 0, w, h);
             _eyeImage.Draw(engine, null);

@@ -60,10 +60,12 @@ namespace GLSV
         }
 
         /// <summary>
-        /// Sets the sound's gain (1 = as recorded); a negative gain is taken as 0.
+        /// Sets the sound's gain (1 = as recorded); a negative gain is taken as 0. OpenAL caps the gain
+        /// at the source's maximum gain, raised here so that a gain above 1 is louder.
         /// </summary>
         public void AjustVolume(float gain)
         {
+            AL.Source(_source, ALSourcef.MaxGain, Math.Max(1f, gain));
             AL.Source(_source, ALSourcef.Gain, Math.Max(0f, gain));
         }
 

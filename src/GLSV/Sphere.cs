@@ -6,7 +6,8 @@ using OpenTK.Graphics.OpenGL;
 namespace GLSV
 {
     /// <summary>
-    /// A UV sphere with normals and texture coordinates: an equirectangular picture wraps it once.
+    /// A UV sphere with normals and texture coordinates: an equirectangular picture wraps it once,
+    /// its poles on the sphere's Z axis and the picture's top at +Z.
     /// </summary>
     public class Sphere : Model
     {
@@ -16,7 +17,6 @@ namespace GLSV
         protected double _radius = 1;
         protected Color _color = Color.White;
         protected int _texture;
-        protected string _texturePath;
         private Material _material = new Material();
 
         public Sphere()
@@ -44,7 +44,6 @@ namespace GLSV
 
         public void LoadGlTexture(string path)
         {
-            _texturePath = path;
             _texture = TextureManager.Instance.LoadTexture(path);
         }
 
@@ -72,9 +71,9 @@ namespace GLSV
 
         private void Vertex(double lat, double lon, double s, double t)
         {
-            double x = Math.Cos(lat) * Math.Sin(lon);
-            double y = Math.Sin(lat);
-            double z = Math.Cos(lat) * Math.Cos(lon);
+            double x = -Math.Cos(lat) * Math.Sin(lon);
+            double y = Math.Cos(lat) * Math.Cos(lon);
+            double z = Math.Sin(lat);
             GL.Normal3(x, y, z);
             GL.TexCoord2(s, t);
             GL.Vertex3(x * _radius, y * _radius, z * _radius);
@@ -84,7 +83,6 @@ namespace GLSV
         {
             Sphere s = new Sphere(_id, _position, _radius, _center, _eulerRotation, _scale, _color, _layer);
             s._texture = _texture;
-            s._texturePath = _texturePath;
             s._material = _material;
             return s;
         }

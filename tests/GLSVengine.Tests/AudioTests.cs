@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Text;
 using System.Threading;
+using System.Windows.Forms;
 using GLSV;
 using OpenTK;
 using Xunit;
@@ -173,6 +174,34 @@ namespace GLSVengine.Tests
             finally
             {
                 audio.ListSounds[0].AjustVolume(0);
+            }
+        }
+
+        [Fact]
+        public void AudiosHRaisesTheSaberSoundAboveItsRecordedLevelAndGLowersIt()
+        {
+            using (WindowDriver w = WindowDriver.Open(() => new Audio()))
+            {
+                w.Key(Keys.F2);
+                w.Frame();
+                // The saber's placeholder is silent: a tone takes its place (its id, its index).
+                w.Engine.Audio3D.AddSound(w.Engine.Audio3D.ListSounds[0].getPosition(), WindowsPath("tone.wav"), 1);
+                Sound3D saber = w.Engine.Audio3D.ListSounds[0];
+                saber.Play(Loops.LOOP_FOREVER);
+                try
+                {
+                    double start = Level(300);
+                    for (int i = 0; i < 3; i++) w.Key(Keys.H);
+                    double raised = Level(300);
+                    Assert.InRange(raised / start, 1.2, 1.4);
+                    w.Key(Keys.G);
+                    w.Key(Keys.G);
+                    Assert.True(Level(300) < raised * 0.9, "G does not lower the sound");
+                }
+                finally
+                {
+                    saber.AjustVolume(0);
+                }
             }
         }
 

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
@@ -10,9 +11,9 @@ using Xunit;
 namespace GLSVengine.Tests
 {
     /// <summary>
-    /// COLLADA scenes (job 12, and the meshes behind Starting's duck).
+    /// COLLADA scenes (job 12, and the meshes behind Starting's duck), drawn as the windows draw them.
     /// </summary>
-    public class ColladaTests
+    public class ColladaTests : GlTest
     {
         private const string Dae =
             "<COLLADA xmlns='http://www.collada.org/2005/11/COLLADASchema' version='1.4.1'>" +
@@ -24,14 +25,14 @@ namespace GLSVengine.Tests
             "<technique sid='t'><lambert><diffuse><texture texture='smp' texcoord='c'/></diffuse></lambert></technique></profile_COMMON></effect></library_effects>" +
             "<library_materials><material id='m-red'><instance_effect url='#red'/></material><material id='m-tex'><instance_effect url='#tex'/></material></library_materials>" +
             "<library_geometries><geometry id='g'><mesh>" +
-            "<source id='pos'><float_array id='pa' count='15'>0 0 0 1 0 0 1 1 0 0 1 0 2 2 0</float_array>" +
-            "<technique_common><accessor source='#pa' count='5' stride='3'/></technique_common></source>" +
+            "<source id='pos'><float_array id='pa' count='24'>0 0 0 1 0 0 1 1 0 0 1 0 2 0 0 0 2 0 1 2 0 0 3 0</float_array>" +
+            "<technique_common><accessor source='#pa' count='8' stride='3'/></technique_common></source>" +
             "<vertices id='v'><input semantic='POSITION' source='#pos'/></vertices>" +
-            "<polylist count='2' material='A'><input semantic='VERTEX' source='#v' offset='0'/><vcount>4 3</vcount><p>0 1 2 3 2 4 3</p></polylist>" +
-            "<triangles count='1' material='B'><input semantic='VERTEX' source='#v' offset='0'/><p>0 1 2</p></triangles>" +
+            "<polylist count='2' material='A'><input semantic='VERTEX' source='#v' offset='0'/><vcount>4 3</vcount><p>0 1 2 3 1 4 2</p></polylist>" +
+            "<triangles count='1' material='B'><input semantic='VERTEX' source='#v' offset='0'/><p>5 6 7</p></triangles>" +
             "<unknown_thing><p>7</p></unknown_thing></mesh></geometry></library_geometries>" +
             "<library_visual_scenes><visual_scene id='vs'>" +
-            "<node id='a'><translate>10 0 0</translate><rotate>0 0 1 90</rotate><bogus>1 2</bogus>" +
+            "<node id='a'><translate>10 0 0</translate><rotate>0 0 1 90</rotate><extra><technique profile='exporter'>frozen pivot</technique></extra>" +
             "<node id='b'><scale>2 2 2</scale><instance_geometry url='#g'><bind_material><technique_common>" +
             "<instance_material symbol='A' target='#m-red'/><instance_material symbol='B' target='#m-tex'/></technique_common></bind_material></instance_geometry></node>" +
             "<instance_light url='#lamp'/></node></visual_scene></library_visual_scenes>" +
@@ -39,47 +40,66 @@ namespace GLSVengine.Tests
 
         private static readonly string Folder = Path.Combine(Path.GetTempPath(), "glsv-collada-tests");
 
-        private static Scene Load(bool materials, bool lights)
+        /// <summary>
+        /// Loads the file into a Scene scaled by 15 and adds it to the engine.
+        /// </summary>
+        private Scene Load(bool materials, bool lights)
         {
             Directory.CreateDirectory(Folder);
             File.WriteAllText(Path.Combine(Folder, "t.dae"), Dae);
-            Scene scene = new Scene(new GLSV.GLSV());
+            using (Bitmap green = new Bitmap(4, 4))
+            {
+                using (Graphics g = Graphics.FromImage(green)) g.Clear(Color.Lime);
+                green.Save(Path.Combine(Folder, "pic.png"));
+            }
+            Scene scene = new Scene(_engine);
             scene.LoadMeshMaterial = materials;
             scene.LoadSceneLights = lights;
             scene.LoadScene(Folder.Replace('/', '\\') + "\\t.dae");
+            scene.Scale = new Vector3d(15, 15, 15);
+            _engine.AddSceneObject(scene);
             return scene;
         }
 
-        [Fact]
-        public void LoadSceneTriangulatesPolylistsAndPlacesNestedNodes()
+        /// <summary>
+        /// Colour drawn where the mesh's point (x, y) lands: scaled by 2, turned 90 degrees about Z,
+        /// moved 10 along X, then scaled by 15, on the display plane.
+        /// </summary>
+        private static byte[] At(double x, double y)
         {
-            Scene scene = Load(true, true);
-
-            ColladaMesh mesh = Assert.IsType<ColladaMeshModel>(Assert.Single(scene.Meshes)).Mesh;
-            Assert.Equal(2, mesh.Parts.Count);
-            Assert.Equal(9, mesh.Parts[0].VertexCount);
-            Assert.Equal(new float[] { 1, 1, 0, 2, 2, 0, 0, 1, 0 }, mesh.Parts[0].Positions.Skip(18));
-            Assert.Equal(3, mesh.Parts[1].VertexCount);
-
-            // scale 2, then 90 degrees about Z, then 10 along X
-            Vector3d p = Vector3d.TransformPosition(Vector3d.UnitX, mesh.Transform);
-            Assert.True((p - new Vector3d(10, 2, 0)).Length < 1e-9, p.ToString());
+            double wx = 15 * (10 - 2 * y), wy = 15 * 2 * x;
+            return Pixel((int)(W / 2 + wx * W / 475), (int)(H / 2 + wy * H / 295));
         }
 
         [Fact]
-        public void MaterialsAndLightsLoadOnlyWhenAsked()
+        public void LoadSceneDrawsPolylistsAndTrianglesInPlaceWithTheirMaterialsAndLights()
         {
-            Scene scene = Load(true, true);
-            ColladaMesh mesh = ((ColladaMeshModel)scene.Meshes[0]).Mesh;
-            Assert.Equal(new float[] { 1, 0, 0, 1 }, mesh.Parts[0].Material.Diffuse);
-            Assert.Equal(Path.Combine(Folder, "pic.png"), mesh.Parts[1].Material.TexturePath);
-            Light light = Assert.Single(scene.SceneRoot.Models.OfType<Light>());
-            Assert.Equal(new Vector3d(10, 0, 0), light.Position);
+            OnGl(() =>
+            {
+                Scene scene = Load(true, true);
+                Assert.Equal(Vector3d.Zero, Assert.Single(scene.Meshes).Position);
+                Light light = Assert.Single(scene.SceneRoot.Models.OfType<Light>());
+                Assert.Equal(new Vector3d(10, 0, 0), light.Position);
 
-            scene = Load(false, false);
-            mesh = ((ColladaMeshModel)scene.Meshes[0]).Mesh;
-            Assert.All(mesh.Parts, part => Assert.Null(part.Material));
-            Assert.Empty(scene.SceneRoot.Models.OfType<Light>());
+                _engine.DrawScene();
+                Assert.Equal(new byte[] { 255, 0, 0 }, At(0.5, 0.5));
+                Assert.Equal(new byte[] { 255, 0, 0 }, At(1.3, 0.3));
+                Assert.Equal(new byte[] { 0, 255, 0 }, At(0.3, 2.3));
+                Assert.Equal(new byte[] { 0, 0, 0 }, At(1.5, 1.5));
+            });
+        }
+
+        [Fact]
+        public void WithoutMaterialsAndLightsTheMeshIsWhiteAndUnlit()
+        {
+            OnGl(() =>
+            {
+                Scene scene = Load(false, false);
+                Assert.Empty(scene.SceneRoot.Models.OfType<Light>());
+                _engine.DrawScene();
+                Assert.Equal(new byte[] { 255, 255, 255 }, At(0.5, 0.5));
+                Assert.Equal(new byte[] { 255, 255, 255 }, At(0.3, 2.3));
+            });
         }
 
         [Fact]

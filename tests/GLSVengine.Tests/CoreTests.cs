@@ -1,3 +1,5 @@
+using System.Drawing;
+using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using GLSV;
@@ -28,7 +30,16 @@ namespace GLSVengine.Tests
             {
                 int unlit = Brightness(w.Frame());
                 w.Key(Keys.NumPad2);
-                Assert.True(Brightness(w.Frame()) < unlit - 20);
+                int lit = Brightness(w.Frame());
+                Assert.True(lit < unlit - 20);
+                // Spot cut-off 190, then 80 (a narrower cone), then 100 (none).
+                w.Key(Keys.Add);
+                Assert.Equal(lit, Brightness(w.Frame()));
+                for (int i = 0; i < 11; i++) w.Key(Keys.Subtract);
+                Assert.True(Brightness(w.Frame()) < lit - 5);
+                w.Key(Keys.Add);
+                w.Key(Keys.Add);
+                Assert.Equal(lit, Brightness(w.Frame()));
                 w.Key(Keys.NumPad3);
                 Assert.Equal(unlit, Brightness(w.Frame()));
                 w.Key(Keys.P);
@@ -164,6 +175,49 @@ namespace GLSVengine.Tests
             engine.Display.Perpendicular = new Vector3d(1, 0, 0);
             engine.Observer.Position = new Vector3d(600, 0, 100);
             Assert.True(ScreenX(engine, EActiveEye.CenterEye, new Vector3d(0, 0, 50)) > 0);
+        }
+    }
+
+    /// <summary>
+    /// How the models stand and turn, as the windows' numbers expect (jobs 9 and 12).
+    /// </summary>
+    public class ModelTests : GlTest
+    {
+        /// <summary>HeadMountedDisplay's planets: a sphere tilted -90 about X stands its picture upright.</summary>
+        [Fact]
+        public void TiltedSphereShowsThePicturesTopAbove()
+        {
+            string picture = Path.Combine(Path.GetTempPath(), "glsv-red-over-blue.png");
+            using (Bitmap bitmap = new Bitmap(8, 8))
+            {
+                using (Graphics g = Graphics.FromImage(bitmap))
+                {
+                    g.Clear(Color.Blue);
+                    g.FillRectangle(Brushes.Red, 0, 0, 8, 4);
+                }
+                bitmap.Save(picture);
+            }
+            OnGl(() =>
+            {
+                Sphere sun = new Sphere("sun", Vector3d.Zero, 60, Vector3d.Zero, new Vector3d(-90, 0, 0), Vector3d.One, Color.White, 0);
+                sun.LoadGlTexture(picture);
+                _engine.AddSceneObject(sun);
+                byte[] above = Draw(W / 2, H / 2 + 25), below = Pixel(W / 2, H / 2 - 25);
+                Assert.True(above[0] > 200 && above[2] < 50, "above: " + string.Join(",", above));
+                Assert.True(below[2] > 200 && below[0] < 50, "below: " + string.Join(",", below));
+            });
+        }
+
+        /// <summary>MeshesCollada's (-95, 0, 90): Z turns first, so a box tall along its Z stands up.</summary>
+        [Fact]
+        public void EulerRotationTurnsAboutZFirstThenYThenX()
+        {
+            OnGl(() =>
+            {
+                _engine.AddSceneObject(new Cube("c", Vector3d.Zero, 20, Vector3d.Zero, new Vector3d(-90, 0, 90), new Vector3d(1, 1, 4), Color.White, 0));
+                int[] extent = LitExtent(DrawAll(), 0, W);
+                Assert.True(extent[1] > 2 * extent[0], extent[0] + " x " + extent[1]);
+            });
         }
     }
 }

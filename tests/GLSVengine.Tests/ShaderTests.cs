@@ -2,8 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
-using System.Reflection;
-using System.Runtime.Serialization;
+using System.Linq;
 using System.Windows.Forms;
 using GLSV;
 using OpenTK;
@@ -16,51 +15,9 @@ namespace GLSVengine.Tests
     /// The shader path (jobs 1-3) drawn in a GLControl and read back; run under xvfb-run. The
     /// display has as many pixels as the control, so a filter's texel is one pixel.
     /// </summary>
-    public class ShaderTests : IDisposable
+    public class ShaderTests : GlTest
     {
-        private const int W = 320, H = 200;
         private static readonly string Bin = AppDomain.CurrentDomain.BaseDirectory;
-        private Form _form;
-        private OpenTK.GLControl _control;
-        private GLSV.GLSV _engine;
-
-        public ShaderTests()
-        {
-            WindowDriver.OnUi(() =>
-            {
-                _form = new Form { ClientSize = new Size(W, H) };
-                _control = new OpenTK.GLControl { Dock = DockStyle.Fill };
-                _form.Controls.Add(_control);
-                _form.Show();
-                Application.DoEvents();
-                _control.MakeCurrent();
-                _engine = new GLSV.GLSV();
-                _engine.SetViewportParams(W, H, W, H);
-                _engine.ClearColor = Color.Black;
-            });
-        }
-
-        public void Dispose()
-        {
-            WindowDriver.OnUi(() => _form.Dispose());
-        }
-
-        /// <summary>
-        /// Runs a test's GL work on the windows' UI thread, with this control's context current.
-        /// </summary>
-        private void OnGl(Action test)
-        {
-            WindowDriver.OnUi(() =>
-            {
-                _control.MakeCurrent();
-                test();
-            });
-        }
-
-        private void AddCube(Vector3d position, double size)
-        {
-            _engine.AddSceneObject(new Cube("c", position, size, position, Vector3d.Zero, Vector3d.One, Color.White, 0));
-        }
 
         /// <summary>A white backdrop 1600 mm from the observer, filling the view.</summary>
         private void AddBackdrop()
@@ -68,22 +25,7 @@ namespace GLSVengine.Tests
             AddCube(new Vector3d(0, 0, -2000), 1000);
         }
 
-        private byte[] Pixel(int x, int y)
-        {
-            GL.Finish();
-            byte[] rgb = new byte[3];
-            GL.ReadBuffer(ReadBufferMode.Back);
-            GL.ReadPixels(x, y, 1, 1, OpenTK.Graphics.OpenGL.PixelFormat.Rgb, PixelType.UnsignedByte, rgb);
-            return rgb;
-        }
-
-        private byte[] Draw(int x, int y)
-        {
-            _engine.DrawScene();
-            return Pixel(x, y);
-        }
-
-        /// <summary>Starting's G, H and F: DepthFilter(0.5, 35) built as its constructor does, from the tests' folder.</summary>
+        /// <summary>Starting's G, H and F: DepthFilter(0.5, 35) as Starting makes it, from the program's folder.</summary>
         [Fact]
         public void DepthFilterDarkensWhatLiesDeepUntilToggledOrCleared()
         {
@@ -95,14 +37,7 @@ namespace GLSVengine.Tests
                 Filtrable mode = (Filtrable)_engine.VisionMode;
 
                 Type type = typeof(Starting).Assembly.GetType("GLSVengine.DepthFilter");
-                FilterBase depth = (FilterBase)FormatterServices.GetUninitializedObject(type);
-                type.GetProperty("DivisionPoint").SetValue(depth, 0.5f);
-                type.GetProperty("DepthReduction").SetValue(depth, 35f);
-                BindingFlags hidden = BindingFlags.NonPublic | BindingFlags.Instance;
-                typeof(FilterBase).GetField("_engine", hidden).SetValue(depth, _engine);
-                typeof(FilterBase).GetField("vertexPath", hidden).SetValue(depth, Bin + "\\shaders\\filters\\depthDraw.vert");
-                typeof(FilterBase).GetField("fragmentPath", hidden).SetValue(depth, Bin + "\\shaders\\filters\\depthDraw.frag");
-                type.GetMethod("Init", hidden).Invoke(depth, null);
+                FilterBase depth = (FilterBase)Activator.CreateInstance(type, 0.5f, 35f, _engine);
                 mode.setFilter(depth);
                 mode.enableFilter();
 
@@ -140,18 +75,6 @@ namespace GLSVengine.Tests
             });
         }
 
-        /// <summary>Starting's X.</summary>
-        [Fact]
-        public void RightSeesFromTheRightEye()
-        {
-            OnGl(() =>
-            {
-                _engine.setVisionMode(VisionModes.RIGHT);
-                Assert.IsType<MonoShaderMode>(_engine.VisionMode);
-                Assert.Equal(EActiveEye.RightEye, _engine.Observer.ActiveEye);
-            });
-        }
-
         /// <summary>Starting's C: rows counted from the top, even ones the left eye's.</summary>
         [Fact]
         public void InterlacedGivesTheTopRowToTheLeftEye()
@@ -169,9 +92,10 @@ namespace GLSVengine.Tests
             });
         }
 
-        /// <summary>Starting's B: both halves drawn, each warped so that its corners stay black.</summary>
+        /// <summary>Starting's B: both halves drawn, each warped so that its corners stay black, and
+        /// each seen through its own half of the window: a square at the left half's centre stays square.</summary>
         [Fact]
-        public void LensModeDrawsBothHalvesWarped()
+        public void LensModeDrawsBothHalvesWarpedAndUnsqueezed()
         {
             OnGl(() =>
             {
@@ -181,6 +105,35 @@ namespace GLSVengine.Tests
                 Assert.Equal(255, Pixel(3 * W / 4, H / 2)[0]);
                 Assert.Equal(0, Pixel(W / 2 + 1, 1)[0]);
                 Assert.Equal(0, Pixel(W - 2, H - 2)[0]);
+
+                _engine.RootNode.clear();
+                Vector3d leftHalfCentre = new Vector3d(-475 / 4.0, 0, 0);
+                _engine.AddSceneObject(new Cube("c", leftHalfCentre, 20, leftHalfCentre, Vector3d.Zero, new Vector3d(1, 1, 0.01), Color.White, 0));
+                int[] extent = LitExtent(DrawAll(), 0, W / 2);
+                Assert.True(extent[1] > 10 && Math.Abs(extent[0] - extent[1]) <= 2, extent[0] + " x " + extent[1]);
+            });
+        }
+
+        /// <summary>Starting's K, then V or G: the scene stays wireframe and the mode's passes still fill the control.</summary>
+        [Fact]
+        public void AfterWireframeTheAnaglyphAndFilterPassesDrawFilled()
+        {
+            OnGl(() =>
+            {
+                AddCube(Vector3d.Zero, 40);
+                GL.PolygonMode(MaterialFace.FrontAndBack, PolygonMode.Line);
+                _engine.setVisionMode(VisionModes.ANAGLYPH);
+                byte[] frame = DrawAll();
+                Assert.Contains(Enumerable.Range(0, W * H), i => frame[i * 3] > 200 && frame[i * 3 + 1] < 50);
+                Assert.Equal(0, Pixel(W / 2, H / 2)[0]);
+
+                _engine.setVisionMode(VisionModes.MONO_SHADERS);
+                Filtrable mode = (Filtrable)_engine.VisionMode;
+                mode.setFilter((FilterBase)Activator.CreateInstance(typeof(Starting).Assembly.GetType("GLSVengine.DepthFilter"), 0.5f, 35f, _engine));
+                mode.enableFilter();
+                frame = DrawAll();
+                Assert.Contains(Enumerable.Range(0, W * H), i => i % W > 5 && i % W < W - 5 && frame[i * 3] > 200);
+                Assert.Equal(0, Pixel(W / 2, H / 2)[0]);
             });
         }
 

@@ -7,6 +7,7 @@ using System.Net;
 using System.Net.Sockets;
 using System.Runtime.CompilerServices;
 using System.Text;
+using System.Text.RegularExpressions;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Forms;
@@ -34,12 +35,12 @@ namespace GLSVengine.Tests
         }
 
         /// <summary>
-        /// Polls done for ten seconds at most.
+        /// Polls done for ten seconds, or the milliseconds given, at most.
         /// </summary>
-        private static bool Within(Func<bool> done)
+        private static bool Within(Func<bool> done, int milliseconds = 10000)
         {
             Stopwatch watch = Stopwatch.StartNew();
-            while (!done() && watch.ElapsedMilliseconds < 10000)
+            while (!done() && watch.ElapsedMilliseconds < milliseconds)
                 Thread.Sleep(10);
             return done();
         }
@@ -98,6 +99,44 @@ namespace GLSVengine.Tests
                     && ((Light)w.Field("luces")).Position == moved));
             }
             Assert.True(reader.Join(5000));
+        }
+
+        /// <summary>
+        /// Whether a UDP socket of this machine is bound to 127.0.0.1:port (Mono's sockets share
+        /// addresses, so a second bind would not tell).
+        /// </summary>
+        private static bool Bound(int port)
+        {
+            return File.ReadAllText("/proc/net/udp").Contains(" 0100007F:" + port.ToString("X4") + " ");
+        }
+
+        /// <summary>
+        /// The README's caller (csharp.exe, with the program's settings) showing TrackingSockets.
+        /// </summary>
+        [Fact]
+        public void TrackingSocketsShownByTheReadmesCallerListensWhereItsSettingsSay()
+        {
+            string root = Path.GetFullPath(Path.Combine(Application.StartupPath, "..", "..", "..", ".."));
+            Match caller = Regex.Match(File.ReadAllText(Path.Combine(root, "README.md")), @"    cd src/bin/Debug/net48 && cp .*?\);'", RegexOptions.Singleline);
+            Assert.True(caller.Success, "the README has no caller");
+            File.Delete(Path.Combine(Application.StartupPath, "csharp.exe.config"));
+            string script = Path.GetTempFileName();
+            File.WriteAllText(script, caller.Value.Replace("LightMaterialTexture", "TrackingSockets"));
+            // A session of its own, so that the caller, its Xvfb and its window end together.
+            Process shell = Process.Start(new ProcessStartInfo("setsid", "bash " + script) { WorkingDirectory = root, UseShellExecute = false });
+            try
+            {
+                Assert.True(Within(() => Bound(11000) || shell.HasExited, 60000) && !shell.HasExited, "TrackingSockets does not open");
+                Send("127.0.0.1", 11000, "10 20 30");
+                Thread.Sleep(1000);
+                Assert.False(shell.HasExited);
+            }
+            finally
+            {
+                Process.Start("kill", "-TERM -- -" + shell.Id).WaitForExit();
+                shell.WaitForExit(10000);
+                File.Delete(script);
+            }
         }
 
         [Fact]

@@ -1,4 +1,5 @@
 using System;
+using System.Drawing;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
@@ -131,6 +132,97 @@ namespace GLSVengine.Tests
         public void Dispose()
         {
             OnUi(() => _form.Close());
+        }
+    }
+
+    /// <summary>
+    /// Tests that draw through an engine of their own in a GLControl on the windows' UI thread and
+    /// read the pixels back; the display has as many pixels as the control, so that a point on the
+    /// display plane at (x, y) mm lies at pixel (W / 2 + x * W / 475, H / 2 + y * H / 295).
+    /// </summary>
+    public abstract class GlTest : IDisposable
+    {
+        protected const int W = 320, H = 200;
+        private Form _form;
+        private OpenTK.GLControl _control;
+        protected GLSV.GLSV _engine;
+
+        protected GlTest()
+        {
+            WindowDriver.OnUi(() =>
+            {
+                _form = new Form { ClientSize = new Size(W, H) };
+                _control = new OpenTK.GLControl { Dock = DockStyle.Fill };
+                _form.Controls.Add(_control);
+                _form.Show();
+                Application.DoEvents();
+                _control.MakeCurrent();
+                _engine = new GLSV.GLSV();
+                _engine.SetViewportParams(W, H, W, H);
+                _engine.ClearColor = Color.Black;
+            });
+        }
+
+        public void Dispose()
+        {
+            WindowDriver.OnUi(() => _form.Dispose());
+        }
+
+        /// <summary>
+        /// Runs a test's GL work on the windows' UI thread, with this control's context current.
+        /// </summary>
+        protected void OnGl(Action test)
+        {
+            WindowDriver.OnUi(() =>
+            {
+                _control.MakeCurrent();
+                test();
+            });
+        }
+
+        protected void AddCube(Vector3d position, double size)
+        {
+            _engine.AddSceneObject(new GLSV.Cube("c", position, size, position, Vector3d.Zero, Vector3d.One, Color.White, 0));
+        }
+
+        protected static byte[] Pixel(int x, int y)
+        {
+            GL.Finish();
+            byte[] rgb = new byte[3];
+            GL.ReadBuffer(ReadBufferMode.Back);
+            GL.ReadPixels(x, y, 1, 1, OpenTK.Graphics.OpenGL.PixelFormat.Rgb, PixelType.UnsignedByte, rgb);
+            return rgb;
+        }
+
+        protected byte[] Draw(int x, int y)
+        {
+            _engine.DrawScene();
+            return Pixel(x, y);
+        }
+
+        /// <summary>
+        /// Draws the scene and reads the whole control (rows from the bottom, RGB).
+        /// </summary>
+        protected byte[] DrawAll()
+        {
+            _engine.DrawScene();
+            GL.Finish();
+            byte[] rgb = new byte[W * H * 3];
+            GL.PixelStore(PixelStoreParameter.PackAlignment, 1);
+            GL.ReadPixels(0, 0, W, H, OpenTK.Graphics.OpenGL.PixelFormat.Rgb, PixelType.UnsignedByte, rgb);
+            return rgb;
+        }
+
+        /// <summary>
+        /// Columns and rows of a frame from DrawAll with a pixel brighter than 128 in red.
+        /// </summary>
+        protected static int[] LitExtent(byte[] rgb, int fromX, int toX)
+        {
+            bool[] columns = new bool[W], rows = new bool[H];
+            for (int y = 0; y < H; y++)
+                for (int x = fromX; x < toX; x++)
+                    if (rgb[(y * W + x) * 3] > 128) columns[x] = rows[y] = true;
+            return new[] { Array.FindAll(columns, c => c).Length, Array.FindAll(rows, r => r).Length };
         }
     }
 }

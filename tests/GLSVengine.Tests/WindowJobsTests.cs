@@ -1,3 +1,4 @@
+using System.Reflection;
 using System.Windows.Forms;
 using GLSV;
 using OpenTK;
@@ -24,12 +25,13 @@ namespace GLSVengine.Tests
                 w.Frame();
                 Assert.Equal(w.Engine.Audio3D.ListSounds[0].getPosition(), ((Node)w.Field("minodo")).Position);
 
+                w.Key(Keys.X);
+                Assert.Equal(EActiveEye.RightEye, w.Engine.Observer.ActiveEye);
                 w.Key(Keys.V);
+                Assert.Equal(EActiveEye.CenterEye, w.Engine.Observer.ActiveEye);
                 ((TrackBar)w.Field("trackBarG_l")).Value = 255;
                 w.Call("setFilter");
                 Assert.Equal(new Vector3(0, 1, 0), w.Engine.Observer.FilterLeft);
-                w.Key(Keys.X);
-                Assert.Equal(EActiveEye.RightEye, w.Engine.Observer.ActiveEye);
             }
         }
 
@@ -70,7 +72,8 @@ namespace GLSVengine.Tests
                 w.Key(Keys.NumPad8);
                 Assert.True(w.Engine.Observer.Position.Z < z);
                 Assert.Equal(w.Engine.Observer.Position.Z - w.Engine.Display.Position.Z, z, 6);
-                w.Call("glControl1_DoubleClick", w.Field("glControl1"), System.EventArgs.Empty);
+                Control view = (Control)w.Field("glControl1");
+                WindowDriver.OnUi(() => typeof(Control).GetMethod("OnDoubleClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(view, new object[] { System.EventArgs.Empty }));
                 Assert.Equal(FormBorderStyle.None, w.Form.FormBorderStyle);
             }
         }
