@@ -25,6 +25,14 @@ namespace GLSVengine.Tests
             AddCube(new Vector3d(0, 0, -2000), 1000);
         }
 
+        /// <summary>
+        /// DepthFilter(0.5, 35) made by its own constructor, as Starting's G makes it.
+        /// </summary>
+        private FilterBase DepthFilter()
+        {
+            return (FilterBase)Activator.CreateInstance(typeof(Starting).Assembly.GetType("GLSVengine.DepthFilter"), 0.5f, 35f, _engine);
+        }
+
         /// <summary>Starting's G, H and F: DepthFilter(0.5, 35) as Starting makes it, from the program's folder.</summary>
         [Fact]
         public void DepthFilterDarkensWhatLiesDeepUntilToggledOrCleared()
@@ -36,8 +44,7 @@ namespace GLSVengine.Tests
                 _engine.setVisionMode(VisionModes.MONO_SHADERS);
                 Filtrable mode = (Filtrable)_engine.VisionMode;
 
-                Type type = typeof(Starting).Assembly.GetType("GLSVengine.DepthFilter");
-                FilterBase depth = (FilterBase)Activator.CreateInstance(type, 0.5f, 35f, _engine);
+                FilterBase depth = DepthFilter();
                 mode.setFilter(depth);
                 mode.enableFilter();
 
@@ -129,7 +136,7 @@ namespace GLSVengine.Tests
 
                 _engine.setVisionMode(VisionModes.MONO_SHADERS);
                 Filtrable mode = (Filtrable)_engine.VisionMode;
-                mode.setFilter((FilterBase)Activator.CreateInstance(typeof(Starting).Assembly.GetType("GLSVengine.DepthFilter"), 0.5f, 35f, _engine));
+                mode.setFilter(DepthFilter());
                 mode.enableFilter();
                 frame = DrawAll();
                 Assert.Contains(Enumerable.Range(0, W * H), i => i % W > 5 && i % W < W - 5 && frame[i * 3] > 200);
