@@ -15,13 +15,13 @@ namespace GLSV
         internal abstract void Draw(GLSV engine, EActiveEye eye, int x, int y, int w, int h);
 
         /// <summary>
-        /// Draws the eye's view (through the whole window, or one half of it) into a target, filling it.
+        /// Draws the eye's view (through the whole window, or one of half its width) into a target, filling it.
         /// </summary>
-        internal static void RenderInto(Render2SingleAndDepthTexture target, GLSV engine, EActiveEye eye, int half = 0)
+        internal static void RenderInto(Render2SingleAndDepthTexture target, GLSV engine, EActiveEye eye, bool halfWidth = false)
         {
             target.Bind();
             GL.Clear(ClearBufferMask.ColorBufferBit | ClearBufferMask.DepthBufferBit);
-            engine.RenderEye(eye, 0, 0, target.Width, target.Height, half);
+            engine.RenderEye(eye, 0, 0, target.Width, target.Height, halfWidth);
         }
     }
 

@@ -180,14 +180,14 @@ namespace GLSV
 
         /// <summary>
         /// Draws the scene seen from one eye into a part of the control, through the whole window, or
-        /// through its left (half -1) or right (half 1) half.
+        /// through a window of half its width with the same centre.
         /// </summary>
-        public void RenderEye(EActiveEye eye, int x, int y, int width, int height, int half = 0)
+        public void RenderEye(EActiveEye eye, int x, int y, int width, int height, bool halfWidth = false)
         {
             GL.Viewport(x, y, width, height);
             GL.PolygonMode(MaterialFace.FrontAndBack, _scenePolygonMode);
             GL.MatrixMode(MatrixMode.Projection);
-            Matrix4d projection = ProjectionMatrix(eye, half);
+            Matrix4d projection = ProjectionMatrix(eye, halfWidth);
             GL.LoadMatrix(ref projection);
             GL.MatrixMode(MatrixMode.Modelview);
             Matrix4d view = ViewMatrix(eye);
@@ -249,14 +249,14 @@ namespace GLSV
 
         /// <summary>
         /// Off-axis frustum from the eye through the part of the display that the control covers, or
-        /// through its left (half -1) or right (half 1) half.
+        /// through a window of half its width with the same centre.
         /// </summary>
-        public Matrix4d ProjectionMatrix(EActiveEye eye, int half = 0)
+        public Matrix4d ProjectionMatrix(EActiveEye eye, bool halfWidth = false)
         {
             Vector2d mm = MmPerPixel();
-            double w = _viewport.Width * mm.X / (half == 0 ? 1 : 2);
+            double w = _viewport.Width * mm.X / (halfWidth ? 2 : 1);
             double h = _viewport.Height * mm.Y;
-            Vector3d rel = _observer.EyePosition(eye) - WindowCenter(eye) - Horizontal() * (half * w / 2);
+            Vector3d rel = _observer.EyePosition(eye) - WindowCenter(eye);
             double ex = Vector3d.Dot(rel, Horizontal());
             double ey = Vector3d.Dot(rel, _display.Up);
             double d = Math.Max(Vector3d.Dot(rel, Normal()), 1e-6);

@@ -64,8 +64,9 @@ namespace GLSV
     }
 
     /// <summary>
-    /// The eyes side by side, left eye in the left half, each seen through its own half of the window
-    /// (so nothing is squeezed) and warped by a lens (barrel) distortion shader.
+    /// The eyes side by side, left eye in the left half, each seen through a window of half the
+    /// control's width centred as the mono view (so nothing is squeezed) and warped by a lens
+    /// (barrel) distortion shader.
     /// </summary>
     public class OculusRiftShaderMode : VisionMode
     {
@@ -83,7 +84,7 @@ namespace GLSV
 
         private void DrawEye(GLSV engine, EActiveEye eye, int x, int w, int h)
         {
-            Filter.RenderInto(_eyeImage, engine, eye, eye == EActiveEye.LeftEye ? -1 : 1);
+            Filter.RenderInto(_eyeImage, engine, eye, true);
             GL.BindFramebuffer(FramebufferTarget.Framebuffer, 0);
             GL.Viewport(x, 0, w, h);
             _eyeImage.Draw(engine, null);

@@ -100,7 +100,7 @@ namespace GLSVengine.Tests
         }
 
         /// <summary>Starting's B: both halves drawn, each warped so that its corners stay black, and
-        /// each seen through its own half of the window: a square at the left half's centre stays square.</summary>
+        /// each a half-wide window centred on the display: a square at the display's centre shows whole and square in both.</summary>
         [Fact]
         public void LensModeDrawsBothHalvesWarpedAndUnsqueezed()
         {
@@ -114,10 +114,13 @@ namespace GLSVengine.Tests
                 Assert.Equal(0, Pixel(W - 2, H - 2)[0]);
 
                 _engine.RootNode.clear();
-                Vector3d leftHalfCentre = new Vector3d(-475 / 4.0, 0, 0);
-                _engine.AddSceneObject(new Cube("c", leftHalfCentre, 20, leftHalfCentre, Vector3d.Zero, new Vector3d(1, 1, 0.01), Color.White, 0));
-                int[] extent = LitExtent(DrawAll(), 0, W / 2);
-                Assert.True(extent[1] > 10 && Math.Abs(extent[0] - extent[1]) <= 2, extent[0] + " x " + extent[1]);
+                _engine.AddSceneObject(new Cube("c", Vector3d.Zero, 20, Vector3d.Zero, Vector3d.Zero, new Vector3d(1, 1, 0.01), Color.White, 0));
+                byte[] frame = DrawAll();
+                foreach (int from in new[] { 0, W / 2 })
+                {
+                    int[] extent = LitExtent(frame, from, from + W / 2);
+                    Assert.True(extent[1] > 30 && Math.Abs(extent[0] - extent[1]) <= 4, extent[0] + " x " + extent[1]);
+                }
             });
         }
 
