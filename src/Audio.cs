@@ -107,6 +107,7 @@ namespace GLSVengine
         private void initializeGLControlContext()
         {
             Controls.Remove(glControl1);
+            glControl1.Dispose();
             glControl1 = new OpenTK.GLControl(new OpenTK.Graphics.GraphicsMode(new OpenTK.Graphics.ColorFormat(24), 24, 8, 0, new OpenTK.Graphics.ColorFormat(64), 2, true));
             glControl1.Anchor = (((AnchorStyles.Top | AnchorStyles.Bottom)
                         | AnchorStyles.Left)
@@ -482,11 +483,13 @@ namespace GLSVengine
                     break;
                 case Keys.H:
                     volume += 0.1f;
-                    _engine.Audio3D.ListSounds[0].AjustVolume(volume);
+                    if (_engine.Audio3D.ListSounds.Count > 0)
+                        _engine.Audio3D.ListSounds[0].AjustVolume(volume);
                     break;
                 case Keys.G:
                     volume -= 0.1f;
-                    _engine.Audio3D.ListSounds[0].AjustVolume(volume);
+                    if (_engine.Audio3D.ListSounds.Count > 0)
+                        _engine.Audio3D.ListSounds[0].AjustVolume(volume);
                     break;
                 case Keys.E:
                     _engine.Audio2D.Destroy();
@@ -499,9 +502,10 @@ namespace GLSVengine
                     break;
                 case Keys.F1:
 
-                    // Clearing the root node before loading keeps the two scenes' objects from
-                    // piling up in one scene graph.
+                    // Clearing the root node and the 3D sounds before loading keeps the two scenes'
+                    // objects from piling up and scene two's sounds from playing on in scene one.
                     _engine.RootNode.clear();
+                    _engine.Audio3D.Destroy();
 
                     scene2Loaded = false;
 
@@ -582,9 +586,10 @@ namespace GLSVengine
 
         private void timer1_Tick(object sender, EventArgs e)
         {
-            // Runs every 500 ms; a 16 ms frame shows 62.5. Until SetSecondsPerFrame is called,
-            // _spf is zero and the double division gives positive infinity instead of throwing.
-            toolStripStatusFPS.Text = "FPS: " + (1000.0 / _spf.TotalMilliseconds);
+            // Runs every 500 ms; a 16 ms frame shows 62.5. While no frame time is set, the label
+            // keeps its text.
+            if (_spf.Ticks > 0)
+                toolStripStatusFPS.Text = "FPS: " + (1000.0 / _spf.TotalMilliseconds);
         }
 
         /// <summary>

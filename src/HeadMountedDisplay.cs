@@ -72,6 +72,7 @@ namespace GLSVengine
         private void initializeGLControlContext()
         {
             this.Controls.Remove(this.glControl1);
+            this.glControl1.Dispose();
             this.glControl1 = new OpenTK.GLControl(new OpenTK.Graphics.GraphicsMode(new ColorFormat(24), 24, 8, 0, new ColorFormat(64), 2, true));
             // 
             // glControl1

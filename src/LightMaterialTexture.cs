@@ -207,6 +207,7 @@ namespace GLSVengine
         private void initializeGLControlContext()
         {
             this.Controls.Remove(glControl1);
+            glControl1.Dispose();
 
             glControl1 = new GLControl(new GraphicsMode(new ColorFormat(24), 24, 8, 0, new ColorFormat(64), 2, true));
 
@@ -514,7 +515,8 @@ namespace GLSVengine
 
         private void timer1_Tick(object sender, EventArgs e)
         {
-            toolStripStatusFPS.Text = "FPS: " + (1000 / _spf.TotalMilliseconds);
+            if (_spf.Ticks > 0)
+                toolStripStatusFPS.Text = "FPS: " + (1000 / _spf.TotalMilliseconds);
         }
 
         private void SwapEye()
@@ -563,26 +565,22 @@ namespace GLSVengine
         {
             luces.Position -= new Vector3d(5f, 0f, 0f);
             esfera.Position -= new Vector3d(5f, 0f, 0f);
-            luces.Position -= new Vector3d(5f, 0f, 0f);
 
         }
         private void MoveRightLights()
         {
             luces.Position += new Vector3d(5f, 0f, 0f);
             esfera.Position += new Vector3d(5f, 0f, 0f);
-            luces.Position += new Vector3d(5f, 0f, 0f);
 
         }
         private void MoveUpLights()
         {
-            luces.Position += new Vector3d(0f, 5f, 0f);
             luces.Position += new Vector3d(0f, 5f, 0f);
             esfera.Position += new Vector3d(0f, 5f, 0f);
 
         }
         private void MoveDownLights()
         {
-            luces.Position -= new Vector3d(0f, 5f, 0f);
             luces.Position -= new Vector3d(0f, 5f, 0f);
             esfera.Position -= new Vector3d(0f, 5f, 0f);
 

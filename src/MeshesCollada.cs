@@ -201,6 +201,7 @@ namespace GLSVengine
 
 		private void initializeGLControlContext() {
 			this.Controls.Remove(this.glControl1);
+			this.glControl1.Dispose();
 
 			this.glControl1 = new GLControl(new GraphicsMode(new ColorFormat(24), // RGB888
 				24, // Depth
@@ -309,13 +310,11 @@ namespace GLSVengine
 			this.scene.SceneRoot.Scale = new OpenTK.Vector3d(3.0, 3.0, 3.0);
 			this.scene.SceneRoot.EulerRotation = new OpenTK.Vector3d(-95.0, 0.0, 90.0);
 			this.finPos = new List<OpenTK.Vector3d>();
+			Random aux = new Random ();
 			for (int i = 0; i < this.scene.Meshes.Count; i++) {
 				this.finPos.Add(new OpenTK.Vector3d(this.scene.Meshes[i].Position.X, this.scene.Meshes[i].Position.Y, this.scene.Meshes[i].Position.Z));
-				Random aux = new Random ();
 				double x = 1.0 + aux.NextDouble () * (60.0 - 1.0) - (1.0 + aux.NextDouble () * (60.0 - 1.0));
-				aux = new Random ();
 				double y = 1.0 + aux.NextDouble () * (60.0 - 1.0) - (1.0 + aux.NextDouble () * (60.0 - 1.0));
-				aux = new Random ();
 				double z = 1.0 + aux.NextDouble () * (60.0 - 1.0) - (1.0 + aux.NextDouble () * (60.0 - 1.0));
 				this.scene.Meshes[i].Position = new OpenTK.Vector3d(x, y, z);
 			}
@@ -431,7 +430,8 @@ namespace GLSVengine
 
     private void timer1_Tick(object sender, System.EventArgs e)
     {      
-			this.toolStripStatusFPS.Text = "FPS: " + (1000/this._spf.TotalMilliseconds);
+			if (this._spf.Ticks > 0)
+				this.toolStripStatusFPS.Text = "FPS: " + (1000/this._spf.TotalMilliseconds);
     }
 
 		#region aux

@@ -249,6 +249,7 @@ namespace GLSVengine
         private void initializeGLControlContext()
         {
             this.Controls.Remove(this.glControl1);
+            this.glControl1.Dispose();
             // OpenTK GraphicsMode arguments: 24-bit color, 24-bit depth, 8-bit stencil, no
             // multisampling, 64-bit accumulation, two buffers and true to request a stereo pixel
             // format.
@@ -468,9 +469,9 @@ namespace GLSVengine
         private void timer1_Tick(object sender, EventArgs e)
         {
             // Runs every 500 ms and turns the last frame time into a rate, for example 16 ms gives
-            // 1000 / 16 = 62.5; while _spf is still zero, double division gives infinity rather
-            // than an exception.
-            this.toolStripStatusFPS.Text = "FPS: " + (1000 / _spf.TotalMilliseconds);
+            // 1000 / 16 = 62.5; while no frame time is set, the label keeps its text.
+            if (_spf.Ticks > 0)
+                this.toolStripStatusFPS.Text = "FPS: " + (1000 / _spf.TotalMilliseconds);
         }
 
 

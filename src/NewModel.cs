@@ -48,6 +48,7 @@ namespace GLSVengine
         private void initializeGLControlContext()
         {
             this.Controls.Remove(glControl1);
+            glControl1.Dispose();
 
             // Establece el espacio de color, con antialiasing
             this.glControl1 = new GLControl(
@@ -195,7 +196,8 @@ namespace GLSVengine
 
         private void timer1_Tick(object sender, EventArgs e)
         {
-            toolStripStatusFPS.Text = "FPS: " + (1000 / _spf.TotalMilliseconds);
+            if (_spf.Ticks > 0)
+                toolStripStatusFPS.Text = "FPS: " + (1000 / _spf.TotalMilliseconds);
         }
 
 

@@ -35,6 +35,7 @@ namespace GLSVengine
                 String tmp = "error: " + e.Message +"\n";
                 file.WriteLine(tmp);
                 file.Flush();
+                file.Close();
             }
         }
     }

@@ -333,6 +333,7 @@ namespace GLSVengine
         void initializeGLControlContext()
         {
             this.Controls.Remove(glControl1);
+            glControl1.Dispose();
             glControl1 = new GLControl(new GraphicsMode(new ColorFormat(24), 24, 8, 0, new ColorFormat(64), 2, true));
             this.glControl1.Anchor = ((System.Windows.Forms.AnchorStyles)((((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Bottom)
             | System.Windows.Forms.AnchorStyles.Left)

@@ -72,6 +72,7 @@ namespace GLSVengine {
         {
             
             this.Controls.Remove(this.glControl1);
+            this.glControl1.Dispose();
 
             glControl1 = new OpenTK.GLControl(new OpenTK.Graphics.GraphicsMode(new OpenTK.Graphics.ColorFormat(24), 24, 8, 0, new OpenTK.Graphics.ColorFormat(64), 2, true));
             
@@ -213,7 +214,8 @@ namespace GLSVengine {
                 i++;
             }
 
-            _engine.DrawScene();
+            lock (esfera)
+                _engine.DrawScene();
         }
        
         private void ReadPoints()
@@ -225,8 +227,12 @@ namespace GLSVengine {
                 
                 if (data.Count >= 3)
                 {
-                    esfera.Position = new Vector3d(data[0], -data[1], data[2] );
-                    luces.Position = new Vector3d(data[0], -data[1], data[2] );
+                    // Drawing and the light keys, on the UI thread, take the same lock.
+                    lock (esfera)
+                    {
+                        esfera.Position = new Vector3d(data[0], -data[1], data[2] );
+                        luces.Position = new Vector3d(data[0], -data[1], data[2] );
+                    }
                 }
             }
         }
@@ -266,6 +272,7 @@ namespace GLSVengine {
         /// <param name="e">Argumento de la pulsación</param>
         private void glControl1_KeyDown(object sender, KeyEventArgs e)
         {
+            lock (esfera)
             switch (e.KeyData)
             {
                 case Keys.Q:
@@ -413,7 +420,8 @@ namespace GLSVengine {
         {
 
 
-            toolStripStatusFPS.Text = "FPS: " + (1000 / _spf.TotalMilliseconds).ToString();
+            if (_spf.Ticks > 0)
+                toolStripStatusFPS.Text = "FPS: " + (1000 / _spf.TotalMilliseconds).ToString();
         }
 
         private void SwapEye()

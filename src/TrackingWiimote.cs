@@ -35,7 +35,7 @@ namespace GLSVengine
         double FAR_MM = 1000;
         Vector2d wiiPixel1 = new Vector2d(0, 0);
         Vector2d wiiPixel2 = new Vector2d(0, 0);
-        double wiiPixelFocal = 384.0 / Math.Asin(22.5 / 180 * Math.PI);
+        double wiiPixelFocal = 384.0 / Math.Tan(22.5 / 180 * Math.PI);
         double ledDistance = 60;
 
         private System.ComponentModel.IContainer components = null;
@@ -53,6 +53,7 @@ namespace GLSVengine
         {
             // Remove the GLcontroller from the form;
             this.Controls.Remove(glControl1);
+            glControl1.Dispose();
 
             glControl1 = new GLControl(new OpenTK.Graphics.GraphicsMode( new OpenTK.Graphics.ColorFormat(24), 24, 8, 0, new OpenTK.Graphics.ColorFormat(64), 2, true));
 
@@ -195,6 +196,7 @@ namespace GLSVengine
 
         protected void TryWiiMote()
         {
+            if (_wmDevice != null) _wmDevice.Disconnect();
             _wmDevice = new Wiimote();
             try
             {
@@ -347,7 +349,8 @@ namespace GLSVengine
 
         private void timer1_Tick(object sender, EventArgs e)
         {
-            toolStripStatusFPS.Text = "FPS: " + (1000/((double)_spf.TotalMilliseconds)).ToString();
+            if (_spf.Ticks > 0)
+                toolStripStatusFPS.Text = "FPS: " + (1000/((double)_spf.TotalMilliseconds)).ToString();
         }
 
         private void SwapEye()
@@ -390,6 +393,7 @@ namespace GLSVengine
         /// </summary>
         protected override void Dispose(bool disposing)
         {
+            if (disposing && _wmDevice != null) _wmDevice.Disconnect();
             if (disposing && (components != null))
             {
                 components.Dispose();

@@ -207,6 +207,7 @@ namespace GLSVengine
         {
             //We need to remove the GLControl1 component to add her back with the right context
             this.Controls.Remove(this.glControl1);
+            this.glControl1.Dispose();
 
             glControl1 = new OpenTK.GLControl(new OpenTK.Graphics.GraphicsMode(new OpenTK.Graphics.ColorFormat(24), 24, 8, 0, new OpenTK.Graphics.ColorFormat(64), 2, true));
 
@@ -402,7 +403,8 @@ namespace GLSVengine
         }
         private void timer1_Tick(object sender, EventArgs e)
         {
-            toolStripStatusFPS.Text = "FPS: " + (1000 / _spf.TotalMilliseconds);
+            if (_spf.Ticks > 0)
+                toolStripStatusFPS.Text = "FPS: " + (1000 / _spf.TotalMilliseconds);
         }
 
 

@@ -38,6 +38,15 @@ namespace GLSV
         }
 
         /// <summary>
+        /// Stops and frees every sound and empties ListSounds.
+        /// </summary>
+        public void Destroy()
+        {
+            _sounds.ForEach(s => s.Destroy());
+            _sounds.Clear();
+        }
+
+        /// <summary>
         /// Places the listener and points it: forward is where it faces, up its top.
         /// </summary>
         public void SetListener(Vector3d position, Vector3d forward, Vector3d up)

@@ -90,6 +90,8 @@ namespace WiimoteLib
     {
         public event EventHandler<WiimoteChangedEventArgs> WiimoteChanged;
 
+        private volatile bool _connected;
+
         /// <summary>
         /// Connects to the device named by WIIMOTE_DEVICE; throws when there is no such file.
         /// </summary>
@@ -98,9 +100,19 @@ namespace WiimoteLib
             string path = Environment.GetEnvironmentVariable("WIIMOTE_DEVICE");
             if (string.IsNullOrEmpty(path) || !File.Exists(path))
                 throw new IOException("no device at WIIMOTE_DEVICE ('" + path + "')");
+            _connected = true;
             Thread reader = new Thread(() => ReadReports(path));
             reader.IsBackground = true;
             reader.Start();
+        }
+
+        /// <summary>
+        /// Raises no more WiimoteChanged, and lets go of the device at its next report or its end.
+        /// </summary>
+        public void Disconnect()
+        {
+            lock (this)
+                _connected = false;
         }
 
         public void SetReportType(InputReport type, bool continuous)
@@ -140,12 +152,18 @@ namespace WiimoteLib
                         continue;
 
                     // A report raised before anyone listens would be lost: wait for a listener.
-                    while (WiimoteChanged == null)
+                    while (WiimoteChanged == null && _connected)
                         Thread.Sleep(10);
                     WiimoteState state = new WiimoteState();
                     state.IRState.IRSensors = (IRSensor[])ir.Clone();
                     state.AccelState.Values = accel;
-                    WiimoteChanged(this, new WiimoteChangedEventArgs(state));
+                    // Disconnect waits for a report being raised, and none is raised after it.
+                    lock (this)
+                    {
+                        if (!_connected)
+                            break;
+                        WiimoteChanged(this, new WiimoteChangedEventArgs(state));
+                    }
                 }
             }
         }

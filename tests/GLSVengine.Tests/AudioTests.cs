@@ -178,7 +178,7 @@ namespace GLSVengine.Tests
         }
 
         [Fact]
-        public void AudiosHRaisesTheSaberSoundAboveItsRecordedLevelAndGLowersIt()
+        public void AudiosHRaisesTheSaberSoundAboveItsRecordedLevelGLowersItAndF1StopsIt()
         {
             using (WindowDriver w = WindowDriver.Open(() => new Audio()))
             {
@@ -197,6 +197,12 @@ namespace GLSVengine.Tests
                     w.Key(Keys.G);
                     w.Key(Keys.G);
                     Assert.True(Level(300) < raised * 0.9, "G does not lower the sound");
+
+                    // Back in scene one, the saber is silent and H, with no 3D sound, changes nothing.
+                    w.Key(Keys.F1);
+                    Thread.Sleep(150);
+                    Assert.True(Level(300) < 0.001, "scene two's saber plays on in scene one");
+                    w.Key(Keys.H);
                 }
                 finally
                 {
