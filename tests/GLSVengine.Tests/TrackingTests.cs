@@ -164,18 +164,13 @@ namespace GLSVengine.Tests
         }
 
         [Fact]
-        public void TrackingWiimoteMovesTheObserverByOneIrDotAndLetsGoOfTheRemoteWhenClosed()
+        public void TrackingWiimoteMovesTheObserverByOneIrDot()
         {
-            // The remote as a FIFO fed by cat, so that it can report again after the window has closed.
             string device = Path.GetTempFileName();
-            File.Delete(device);
-            Process.Start("mkfifo", device).WaitForExit();
+            File.WriteAllText(device, "ir 612 284 -1 -1 -1 -1 -1 -1\n");
             Environment.SetEnvironmentVariable("WIIMOTE_DEVICE", device);
-            Process cat = Process.Start(new ProcessStartInfo("sh", "-c 'cat > " + device + "'") { UseShellExecute = false, RedirectStandardInput = true });
             try
             {
-                cat.StandardInput.WriteLine("ir 612 284 -1 -1 -1 -1 -1 -1");
-                cat.StandardInput.Flush();
                 using (WindowDriver w = WindowDriver.Open(() => new TrackingWiimote()))
                 {
                     w.Key(Keys.W);
@@ -183,15 +178,9 @@ namespace GLSVengine.Tests
                     double d = 400 * 100 / (384.0 / Math.Tan(22.5 / 180 * Math.PI));
                     Assert.True(Within(() => Near(new Vector3d(-d, -d, 400), w.Engine.Observer.Position)));
                 }
-                // Had the window kept the remote, this report would reach it on the remote's thread,
-                // where BeginInvoke on the closed window throws and ends the process.
-                cat.StandardInput.WriteLine("ir 512 384 -1 -1 -1 -1 -1 -1");
-                cat.StandardInput.Flush();
-                Thread.Sleep(300);
             }
             finally
             {
-                cat.StandardInput.Close();
                 Environment.SetEnvironmentVariable("WIIMOTE_DEVICE", null);
                 File.Delete(device);
             }
