@@ -453,7 +453,7 @@ namespace GLSVengine
                     break;
                 case Keys.Apps:
                     break;
-                case Keys.IMEAccept | Keys.B:
+                case (Keys)94:
                     break;
                 case Keys.Sleep:
                     break;

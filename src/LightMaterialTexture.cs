@@ -479,7 +479,7 @@ namespace GLSVengine
                     case Keys.Apps:
                         break;
 
-                    case Keys.IMEAccept | Keys.B:
+                    case (Keys)94:
                         break;
 
                     case Keys.Sleep:

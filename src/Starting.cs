@@ -630,17 +630,17 @@ namespace GLSVengine
 
                     break;
             
-                case Keys.RButton | Keys.Back | Keys.ShiftKey | Keys.Space:
+                case (Keys)58:
                     break;
-                case Keys.LButton | Keys.RButton | Keys.Back | Keys.ShiftKey | Keys.Space:
+                case (Keys)59:
                     break;
-                case Keys.MButton | Keys.Back | Keys.ShiftKey | Keys.Space:
+                case (Keys)60:
                     break;
-                case Keys.LButton | Keys.MButton | Keys.Back | Keys.ShiftKey | Keys.Space:
+                case (Keys)61:
                     break;
-                case Keys.RButton | Keys.MButton | Keys.Back | Keys.ShiftKey | Keys.Space:
+                case (Keys)62:
                     break;
-                case Keys.LButton | Keys.RButton | Keys.MButton | Keys.Back | Keys.ShiftKey | Keys.Space:
+                case (Keys)63:
                     break;
                 case Keys.E:
                     break;
