@@ -120,20 +120,20 @@ namespace GLSVengine
         /// </summary>
         public void loadScene()
         {
-            String path = (Application.StartupPath);
+            String path = Application.StartupPath;
             path += @"\..\..\..\..\resources\sounds\DvorakSinfonia9_OSPA.mp3";
             _engine.Audio2D.Load(path);
             _engine.Audio2D.Play(Loops.LOOP_FOREVER);
 
             Sphere tierra = new Sphere("earth", new Vector3d(0.0f, 0.0f, 0.0f),
                 100.0, new Vector3d(0.0f, 0.0f, 0.0f), new Vector3d(-90.0f,0,0), new Vector3d(1.0f, 1.0f, 1.0f), Color.White,0);
-            path = (Application.StartupPath);
+            path = Application.StartupPath;
             path += @"\..\..\..\..\resources\pictures\earth.jpg";
             tierra.LoadGlTexture(path);
 
             Sphere luna = new Sphere("moon", new Vector3d(0.0f, 0.0f, 0.0f),
                 30.0, new Vector3d(0.0f, 0.0f, 0.0f), new Vector3d(-90.0f, 0, 0), new Vector3d(1.0f, 1.0f, 1.0f), Color.White,0);
-            path = (Application.StartupPath);
+            path = Application.StartupPath;
             path += @"\..\..\..\..\resources\pictures\moon.jpg";
             luna.LoadGlTexture(path);
             
@@ -150,7 +150,7 @@ namespace GLSVengine
 
             Sphere venus = new Sphere("venus", new Vector3d(0.0f, 0.0f, 0.0f),
                 50.0, new Vector3d(0.0f, 0.0f, 0.0f), new Vector3d(-90.0f, 0, 0), new Vector3d(1.0f, 1.0f, 1.0f), Color.White,0);
-            path = (Application.StartupPath);
+            path = Application.StartupPath;
             path += @"\..\..\..\..\resources\pictures\venus.jpg";
             venus.LoadGlTexture(path);
             //Venus system
@@ -161,7 +161,7 @@ namespace GLSVengine
 
             Sphere mercurio = new Sphere("mercury", new Vector3d(0.0f, 0.0f, 0.0f),
                 40.0, new Vector3d(0.0f, 0.0f, 0.0f), new Vector3d(-90.0f, 0, 0), new Vector3d(1.0f, 1.0f, 1.0f), Color.White,0);
-            path = (Application.StartupPath);
+            path = Application.StartupPath;
             path += @"\..\..\..\..\resources\pictures\mercury.jpg";
             mercurio.LoadGlTexture(path);
             //Mercury system
@@ -171,7 +171,7 @@ namespace GLSVengine
 
             Sphere marte = new Sphere("mars", new Vector3d(0.0f, 0.0f, 0.0f),
                 80.0, new Vector3d(0.0f, 0.0f, 0.0f), new Vector3d(-90.0f, 0, 0), new Vector3d(1.0f, 1.0f, 1.0f), Color.White,0);
-            path = (Application.StartupPath);
+            path = Application.StartupPath;
             path += @"\..\..\..\..\resources\pictures\mars.jpg";
             marte.LoadGlTexture(path);
             //Mars system
@@ -181,12 +181,12 @@ namespace GLSVengine
 
             Sphere sol = new Sphere("sun", new Vector3d(0.0f, 0.0f, 0.0f),
                 100.0, new Vector3d(0.0f, 0.0f, 0.0f), new Vector3d(-90.0f, 0, 0), new Vector3d(1.0f, 1.0f, 1.0f), Color.White,0);
-            path = (Application.StartupPath);
+            path = Application.StartupPath;
             path += @"\..\..\..\..\resources\pictures\sun.jpg";
             sol.LoadGlTexture(path);
             Sphere espacio = new Sphere("stars", new Vector3d(0.0f, 0.0f, 0.0f),
                 100000.0, new Vector3d(0.0f, 0.0f, 0.0f), new Vector3d(-90.0f, 0, 0), new Vector3d(1.0f, 1.0f, 1.0f), Color.White,0);
-            path = (Application.StartupPath);
+            path = Application.StartupPath;
             path += @"\..\..\..\..\resources\pictures\stars1.jpg";
             espacio.LoadGlTexture(path);
             

@@ -297,8 +297,8 @@ namespace GLSVengine
 		}
 
     public void LoadScene2() {
-			this._engine.EnableLight ((float)1.0, (float)1.0, (float)1.0, (float)1.0);
-      this._engine.SetViewportColor((float)1.0, (float)1.0, (float)1.0, (float)1.0);
+			this._engine.EnableLight (1.0f, 1.0f, 1.0f, 1.0f);
+      this._engine.SetViewportColor(1.0f, 1.0f, 1.0f, 1.0f);
 			String path = Application.StartupPath;
 			path += "\\..\\..\\..\\..\\resources\\meshes\\motorcycle2.dae";
 
@@ -321,8 +321,8 @@ namespace GLSVengine
     }
 
 		public void LoadScene3() {
-			this._engine.EnableLight ((float)1.0, (float)1.0, (float)1.0, (float)1.0);
-			this._engine.SetViewportColor((float)1.0, (float)1.0, (float)1.0, (float)1.0);
+			this._engine.EnableLight (1.0f, 1.0f, 1.0f, 1.0f);
+			this._engine.SetViewportColor(1.0f, 1.0f, 1.0f, 1.0f);
 			String path = Application.StartupPath;
 			path += "\\..\\..\\..\\..\\resources\\meshes\\bicho.dae";
 
@@ -340,8 +340,8 @@ namespace GLSVengine
 		}
 
 		public void LoadScene4() {
-			this._engine.EnableLight((float)1.0, (float)1.0, (float)1.0, (float)1.0);
-			this._engine.SetViewportColor((float)1.0, (float)1.0, (float)1.0, (float)1.0);
+			this._engine.EnableLight(1.0f, 1.0f, 1.0f, 1.0f);
+			this._engine.SetViewportColor(1.0f, 1.0f, 1.0f, 1.0f);
 			String path = Application.StartupPath;
 			path += "\\..\\..\\..\\..\\resources\\meshes\\pie.dae";
 

@@ -107,7 +107,7 @@ namespace GLSVengine
                 if (_engine.RootNode.model(i) is Sphere)
                 {
                     Sphere s = _engine.RootNode.model(i) as Sphere;
-                    s.EulerRotation += (new Vector3d(0.2, .2, .2));
+                    s.EulerRotation += new Vector3d(0.2, .2, .2);
                 }
             }
             _engine.DrawScene();
@@ -350,7 +350,7 @@ namespace GLSVengine
         private void timer1_Tick(object sender, EventArgs e)
         {
             if (_spf.Ticks > 0)
-                toolStripStatusFPS.Text = "FPS: " + (1000/((double)_spf.TotalMilliseconds)).ToString();
+                toolStripStatusFPS.Text = "FPS: " + (1000 / _spf.TotalMilliseconds).ToString();
         }
 
         private void SwapEye()

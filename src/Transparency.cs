@@ -196,7 +196,7 @@ namespace GLSVengine
             initializeGLControlContext();
 
             //update the label with the zoom default value
-            toolStripStatusZoom.Text = ("1.0");
+            toolStripStatusZoom.Text = "1.0";
         }
 
 
@@ -395,7 +395,7 @@ namespace GLSVengine
 
         protected void SetLabelZoom(double zoom)
         {
-            toolStripStatusZoom.Text = ("Zoom: " + zoom);
+            toolStripStatusZoom.Text = "Zoom: " + zoom;
         }
         public void SetSecondsPerFrame(TimeSpan spf)
         {
