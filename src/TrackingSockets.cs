@@ -112,8 +112,8 @@ namespace GLSVengine {
             float[] ambientLight = { 0.1f, 0.1f, 0.1f, 1.0f };
             float[] difusseLight = { 0.1f, 0.1f, 0.1f, 1.0f };
             float[] specularLight = { 1.0f, 1.0f, 1.0f, 1.0f };
-            luces = new Light(new Vector3d(0,40,20), ambientLight, difusseLight,specularLight, 0X4000);
-            luces2 = new Light(new Vector3d(0, 20, 40), ambientLight, difusseLight, specularLight, 0X4000+1);
+            luces = new Light(new Vector3d(0,40,20), ambientLight, difusseLight,specularLight, (int)OpenTK.Graphics.OpenGL.LightName.Light0);
+            luces2 = new Light(new Vector3d(0, 20, 40), ambientLight, difusseLight, specularLight, (int)OpenTK.Graphics.OpenGL.LightName.Light1);
 
 
             _engine.AddSceneObject(luces);
@@ -201,7 +201,7 @@ namespace GLSVengine {
 
            _engine.ClearColor = Color.White;
 
-            conexion = new SocketConnection(System.Configuration.ConfigurationManager.AppSettings["LocalIp"], 11000);
+            conexion = new SocketConnection(System.Configuration.ConfigurationManager.AppSettings["LocalIp"], puerto);
             ReadThread = new Thread(new ThreadStart(ReadPoints));
             ReadThread.Start();
         }
@@ -223,7 +223,7 @@ namespace GLSVengine {
             while (!killed)
             {
              
-                List<float> data= conexion.Receive(ip_tracking, 11000);
+                List<float> data= conexion.Receive(ip_tracking, puerto);
                 
                 if (data.Count >= 3)
                 {
