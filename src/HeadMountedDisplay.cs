@@ -232,25 +232,24 @@ namespace GLSVengine
             // InertiaCube quaternion
             Quaternion rotInertia = new Quaternion((float)this.rotT[1], (float)-this.rotT[2], (float)-this.rotT[0], (float)this.rotT[3]);
 
-            //Translation vector
-            Vector3d aux;
-            aux = new Vector3d();
+            // Rotated axis
+            Vector3d axis;
 
             // Update observer horizontal vector
-            aux = this.ejeX;
-            aux = GLSV.RotationUtils.MultiplyQuatVec3(rotInertia, aux);
-            aux = GLSV.RotationUtils.MultiplyQuatVec3(this.resetQ, aux);
-            aux.Normalize();
-            this._engine.Observer.Horizontal = aux;
-            this._engine.Display.Horizontal = aux;
+            axis = this.ejeX;
+            axis = GLSV.RotationUtils.MultiplyQuatVec3(rotInertia, axis);
+            axis = GLSV.RotationUtils.MultiplyQuatVec3(this.resetQ, axis);
+            axis.Normalize();
+            this._engine.Observer.Horizontal = axis;
+            this._engine.Display.Horizontal = axis;
 
             // Update display perpendicular vector
-            aux = this.ejeZ;
-            aux = GLSV.RotationUtils.MultiplyQuatVec3(rotInertia, aux);
-            aux = GLSV.RotationUtils.MultiplyQuatVec3(this.resetQ, aux);
-            aux.Normalize();
+            axis = this.ejeZ;
+            axis = GLSV.RotationUtils.MultiplyQuatVec3(rotInertia, axis);
+            axis = GLSV.RotationUtils.MultiplyQuatVec3(this.resetQ, axis);
+            axis.Normalize();
 
-            this._engine.Display.Perpendicular = aux;
+            this._engine.Display.Perpendicular = axis;
             this._engine.Display.Position = this._engine.Observer.Position - this._engine.Display.Perpendicular*this.OBSERVER_Z;
         }
 

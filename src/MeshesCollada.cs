@@ -250,8 +250,7 @@ namespace GLSVengine
 		private const double DISPLAY_HEIGHT_MM = 160;
 
 		public void Dibuja() {
-			Node aux = this.scene.SceneRoot;
-			aux.EulerRotation += new Vector3d (0, 0, 0.2);
+			this.scene.SceneRoot.EulerRotation += new Vector3d (0, 0, 0.2);
 			if (this.scene2Loaded) {
 				for (int i = 0; i < this.scene.Meshes.Count; i++) {
 					if (Math.Abs(this.scene.Meshes [i].Position.X - this.finPos[i].X) >= 0.1) {
@@ -310,12 +309,12 @@ namespace GLSVengine
 			this.scene.SceneRoot.Scale = new OpenTK.Vector3d(3.0, 3.0, 3.0);
 			this.scene.SceneRoot.EulerRotation = new OpenTK.Vector3d(-95.0, 0.0, 90.0);
 			this.finPos = new List<OpenTK.Vector3d>();
-			Random aux = new Random ();
+			Random random = new Random ();
 			for (int i = 0; i < this.scene.Meshes.Count; i++) {
 				this.finPos.Add(new OpenTK.Vector3d(this.scene.Meshes[i].Position.X, this.scene.Meshes[i].Position.Y, this.scene.Meshes[i].Position.Z));
-				double x = 1.0 + aux.NextDouble () * (60.0 - 1.0) - (1.0 + aux.NextDouble () * (60.0 - 1.0));
-				double y = 1.0 + aux.NextDouble () * (60.0 - 1.0) - (1.0 + aux.NextDouble () * (60.0 - 1.0));
-				double z = 1.0 + aux.NextDouble () * (60.0 - 1.0) - (1.0 + aux.NextDouble () * (60.0 - 1.0));
+				double x = 1.0 + random.NextDouble () * (60.0 - 1.0) - (1.0 + random.NextDouble () * (60.0 - 1.0));
+				double y = 1.0 + random.NextDouble () * (60.0 - 1.0) - (1.0 + random.NextDouble () * (60.0 - 1.0));
+				double z = 1.0 + random.NextDouble () * (60.0 - 1.0) - (1.0 + random.NextDouble () * (60.0 - 1.0));
 				this.scene.Meshes[i].Position = new OpenTK.Vector3d(x, y, z);
 			}
     }

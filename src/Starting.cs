@@ -389,8 +389,7 @@ namespace GLSVengine
 
               box2.Position += new Vector3d(-500, 0, 0);
               _engine.AddSceneObject(box2);
-              Node box2NODO3 = minodo;
-            box2NODO3.Position += new Vector3d(0, -60, 0);
+            minodo.Position += new Vector3d(0, -60, 0);
 
             minodo.Center = minodo.Position;
             _engine.AddSceneObject(minodo);

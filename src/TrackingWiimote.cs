@@ -197,7 +197,6 @@ namespace GLSVengine
         protected void TryWiiMote()
         {
             if (_wmDevice != null) _wmDevice.Disconnect();
-            _wmDevice = new Wiimote();
             try
             {
                 _wmDevice = new Wiimote();
