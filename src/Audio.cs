@@ -198,11 +198,11 @@ namespace GLSVengine
 
             _mouse = new GLSV.MouseState();
 
-            string DeathStartTex = Application.StartupPath;
-            DeathStartTex += "\\..\\..\\..\\..\\resources\\pictures\\Death-Star.jpg";
+            string deathStarPath = Application.StartupPath;
+            deathStarPath += "\\..\\..\\..\\..\\resources\\pictures\\Death-Star.jpg";
 
-            Texture _deathStartModel = new Texture(DeathStartTex, new Vector3d(0, 0, -50), new Vector3d(1, 0, 0), new Vector3d(0, 0, 1), new Vector2d(1680, 1050), true, 0);
-            _engine.AddSceneObject(_deathStartModel);
+            Texture _deathStarModel = new Texture(deathStarPath, new Vector3d(0, 0, -50), new Vector3d(1, 0, 0), new Vector3d(0, 0, 1), new Vector2d(1680, 1050), true, 0);
+            _engine.AddSceneObject(_deathStarModel);
 
             string tiePath = Application.StartupPath;
             tiePath += "\\..\\..\\..\\..\\resources\\pictures\\tie.png";
@@ -296,18 +296,18 @@ namespace GLSVengine
                 // Up is Horizontal crossed with the reversed display normal, and forward is up
                 // crossed with Horizontal. For example, Horizontal (1,0,0) and a
                 // Perpendicular of (0,0,1) give up (0,1,0) and forward (0,0,-1).
-                Vector3d listenerOrientation = Vector3d.Cross(_engine.Observer.Horizontal, -_engine.Display.Perpendicular);
-                listenerOrientation.Normalize();
+                Vector3d listenerUp = Vector3d.Cross(_engine.Observer.Horizontal, -_engine.Display.Perpendicular);
+                listenerUp.Normalize();
 
-                Vector3d listenerOrientation_2 = Vector3d.Cross(listenerOrientation, _engine.Observer.Horizontal);
-                listenerOrientation_2.Normalize();
+                Vector3d listenerForward = Vector3d.Cross(listenerUp, _engine.Observer.Horizontal);
+                listenerForward.Normalize();
 
 
                 if (_changeListener)
-                    _engine.Audio3D.SetListener(_engine.Observer.Position, listenerOrientation_2, listenerOrientation);
+                    _engine.Audio3D.SetListener(_engine.Observer.Position, listenerForward, listenerUp);
                 else
                 {
-                    _engine.Audio3D.SetListener(_engine.Pointer3D.Position, listenerOrientation_2, listenerOrientation);
+                    _engine.Audio3D.SetListener(_engine.Pointer3D.Position, listenerForward, listenerUp);
                 }
 
             }

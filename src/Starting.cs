@@ -438,12 +438,12 @@ namespace GLSVengine
             path_audio += "\\resources\\audio\\tie.wav";
             _engine.Audio3D.AddSound(minodo.Position, path_audio, 0);
 
-            Vector3d perp = Vector3d.Cross(_engine.Observer.Horizontal, -_engine.Display.Perpendicular);
-            perp.Normalize();
-            Vector3d horizontal = Vector3d.Cross(perp, _engine.Observer.Horizontal);
-            horizontal.Normalize();
+            Vector3d up = Vector3d.Cross(_engine.Observer.Horizontal, -_engine.Display.Perpendicular);
+            up.Normalize();
+            Vector3d forward = Vector3d.Cross(up, _engine.Observer.Horizontal);
+            forward.Normalize();
 
-            _engine.Audio3D.SetListener(_engine.Observer.Position, horizontal, perp);
+            _engine.Audio3D.SetListener(_engine.Observer.Position, forward, up);
             _engine.Audio3D.ListSounds[0].Play(Loops.LOOP_FOREVER);
             sceneLoaded = true;
         }

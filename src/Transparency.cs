@@ -367,7 +367,7 @@ namespace GLSVengine
 
 
                 case Keys.NumPad8:
-                    MoveLefLights();
+                    MoveLeftLights();
                     break;
                 case Keys.NumPad9:
                     MoveRightLights();
@@ -446,7 +446,7 @@ namespace GLSVengine
             SetLabelZoom(_engine.Viewport.Zoom);
         }
 
-        private void MoveLefLights()
+        private void MoveLeftLights()
         {
             luces.Position -= new Vector3d(5, 0, 0);
         }
