@@ -32,8 +32,7 @@ namespace GLSVengine
             catch (Exception e)
             {
                 System.IO.StreamWriter file = new System.IO.StreamWriter("error.txt");
-                String tmp = "error: " + e.Message +"\n";
-                file.WriteLine(tmp);
+                file.WriteLine("error: " + e.Message + "\n");
                 file.Flush();
                 file.Close();
             }
